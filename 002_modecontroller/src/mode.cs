@@ -15,7 +15,7 @@ namespace mode_controller {
         string main_header();
         string get_recomendation_header();
         string get_recomendation(int index);
-        string[][] get_complexes(int index);
+        string[][] get_complexes(int index, int value);
         string get_version();
         string[] get_localization();
 
@@ -33,6 +33,8 @@ namespace mode_controller {
         string get_shop_prefix2();
         string get_shop_header(int organ, int value);
         string get_shop_sen_to_suffix();
+        bool show_distr { get; }
+        int shop_organ_companyes_col { get; }
     }
 
     public interface mode_shop_item_type {

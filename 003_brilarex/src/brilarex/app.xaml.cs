@@ -1,6 +1,5 @@
 using System.Windows;
 using renralio.hardware;
-using renralio.hardware.digital_sound;
 using renralio.localization;
 using mode_controller;
 using brilarex.program;

@@ -6,6 +6,7 @@ namespace mshtml
 	[ComImport]
 	[Guid("332C4425-26CB-11D0-B483-00C04FD90119")]
 	[TypeIdentifier]
+	[InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
 	public interface IHTMLDocument2 : IHTMLDocument
 	{
 		IHTMLElementCollection images {

@@ -7,6 +7,7 @@ namespace mshtml
 	[Guid("3050F1FF-98B5-11CF-BB82-00AA00BDCE0B")]
 	[ComImport]
 	[TypeIdentifier]
+	[InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
 	public interface IHTMLElement
 	{
 		// Properties

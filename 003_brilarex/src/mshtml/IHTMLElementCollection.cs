@@ -10,6 +10,7 @@ namespace mshtml
 	[ComImport]
 	[DefaultMember("item")]
 	[TypeIdentifier]
+	[InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
 	public interface IHTMLElementCollection : IEnumerable
 	{
 		int length {

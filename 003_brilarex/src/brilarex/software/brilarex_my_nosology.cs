@@ -4,23 +4,6 @@ using System.Windows.Controls;
 using System.Media;
 using System.Collections.Generic;
 using System.Numerics;
-using Ideas;
-using MathBase;
-using MathFunctions;
-using MBSingle;
-using MBSingle.Functions;
-using moDbg;
-using moMath;
-using moMathV2;
-using moMeasure;
-using moModel_controller;
-using moVisual;
-using DB;
-using ComPDAs;
-using AlgorithmSpace.Model_q;
-using AlgorithmSpace.Model_q1;
-using AlgorithmSpace.Model_q2;
-using AlgorithmSpace.Model_Q3;
 
 
 

@@ -124,7 +124,7 @@ namespace brilarex.ui {
       _device.update_event += on_device_state_update;
       _device.update_event += on_device_state_update;
       _device.update_key_event += delegate_update_key;
-      if (_app.mode == null  || _app.mode.valid_devices == null) {
+      if (_app.mode == null  || _app.mode.get_valid_devices() == null) {
         if (_app.mode != null)
           _device.valid_keys = new System.Collections.Generic.List<string> { "0xA8000000", "0xA8500000" };
         else
@@ -134,7 +134,7 @@ namespace brilarex.ui {
             "0xA7900000", "0xB0000000", "0xA7090000", "0xA4090000" };
       }
       else {
-        _device.valid_keys = new System.Collections.Generic.List<string>(_app.mode.valid_devices);
+        _device.valid_keys = new System.Collections.Generic.List<string>(_app.mode.get_valid_devices());
       }
     }
 
@@ -194,7 +194,7 @@ namespace brilarex.ui {
       if (_app.mode == null)
         _version_info.Content = _culture.localize_uid("version") + ' ' + System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
       else
-        _version_info.Content = _culture.localize_uid("version") + ' ' + _app.mode.version;
+        _version_info.Content = _culture.localize_uid("version") + ' ' + _app.mode.get_version();
       if (_app.states.test_mode) {
         _version_info.Content += " test mode";
       }
@@ -202,7 +202,7 @@ namespace brilarex.ui {
 
     public c_localization get_localizator() {
       if (_app.mode != null )
-        return new c_localization(Application.GetResourceStream(new Uri("/resource/localization.xml", UriKind.Relative)).Stream, null, _app.mode.localization);
+        return new c_localization(Application.GetResourceStream(new Uri("/resource/localization.xml", UriKind.Relative)).Stream, null, _app.mode.get_localization());
       else
         return new c_localization(Application.GetResourceStream(new Uri("/resource/localization.xml", UriKind.Relative)).Stream, null, null);
     }
@@ -223,10 +223,10 @@ namespace brilarex.ui {
       localization(c.current);
 
       if (_app.mode != null) {
-        var i = _app.mode.main_icon;
+        var i = _app.mode.get_main_icon();
         if (i != null)
           this.Icon = i;
-        BitmapSource ii = _app.mode.toolbar_logo;
+        BitmapSource ii = _app.mode.get_toolbar_logo();
         if (ii != null)
           _toolbar_image.Source = ii;
         string ss = _app.mode.main_header();

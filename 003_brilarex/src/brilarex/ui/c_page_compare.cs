@@ -13,7 +13,6 @@ using renralio.localization;
 using brilarex.program;
 using brilarex.program.last;
 using brilarex.software;
-using brilarex.program.debugging;
 using brilarex.ui;
 
 namespace brilarex.ui

@@ -212,6 +212,7 @@ namespace brilarex.ui
                     try
                     {
                         mail                                            = new c_email(_mail.Text = _mail.Text.ToLower());
+                        if (!mail.is_valid)                             throw new System.FormatException();
                         _text_email_invalid.Visibility                  = Visibility.Collapsed;
                     }
                     catch

@@ -6,7 +6,6 @@ using System.IO;
 using System.IO.Packaging;
 using System.Windows.Media;
 using brilarex.program;
-using renralio.tools.crypto;
 using renralio.localization;
 using renralio.service;
 

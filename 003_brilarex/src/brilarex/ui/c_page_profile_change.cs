@@ -103,9 +103,9 @@ namespace brilarex.ui
 			int max_profiles = int.MaxValue;
 			string key;
 			bool unlimited;
-			if (_app.mode != null && _app.mode.unlimited_devices != null)
+			if (_app.mode != null && _app.mode.get_unlimited_devices() != null)
 			{
-				string[] unlimited_devices = _app.mode.unlimited_devices;
+				string[] unlimited_devices = _app.mode.get_unlimited_devices();
 				if (_app.states.device != null)
 				{
 					key = _app.states.device.key as string;
@@ -117,7 +117,7 @@ namespace brilarex.ui
 							max_profiles = 7;
 					}
 					else
-					if (_app.mode.unlimited_devices.Length == _app.mode.valid_devices.Length)
+					if (_app.mode.get_unlimited_devices().Length == _app.mode.get_valid_devices().Length)
 					{
 						_button_new.IsEnabled = true;
 						max_profiles = int.MaxValue;

@@ -3,7 +3,6 @@ using System.Windows.Threading;
 using System.Windows.Controls;
 using System.IO.Packaging;
 using brilarex.program;
-using renralio.tools.crypto;
 using renralio.localization;
 
 namespace brilarex.ui

@@ -138,7 +138,7 @@ namespace brilarex.ui {
 
 					SortedSet<int> _selected = _app.states.profiles.current.shop_selected[_index];
 					mode_controller.mode_shop_company[] company_items = m_shop_organ_types[_index].Values.ToArray();
-					company_items = company_items.OrderBy<mode_controller.mode_shop_company, string>((mode_controller.mode_shop_company item) => item.name, new CompareStrings()).ToArray();
+					company_items = company_items.OrderBy<mode_controller.mode_shop_company, string>((mode_controller.mode_shop_company item) => item.get_name(), new CompareStrings()).ToArray();
 
 
 					int k = 0, j = 0;
@@ -149,8 +149,8 @@ namespace brilarex.ui {
 
 							CheckBox item = new CheckBox();
 							item.Style = tstyle;
-							item.Tag = company_items[j].identifier;
-							item.Content = company_items[j].name;
+							item.Tag = company_items[j].get_identifier();
+							item.Content = company_items[j].get_name();
 							item.HorizontalAlignment = HorizontalAlignment.Stretch;
 
 							item.FontSize = 18.0;
@@ -170,7 +170,7 @@ namespace brilarex.ui {
 					Style lstyle = (Style)this.FindResource("style_label");
 					_legenda.Children.Clear();
 
-					mode_controller.mode_shop_item_type[] item_types = _app.mode.shop_item_types;
+					mode_controller.mode_shop_item_type[] item_types = _app.mode.get_shop_item_types();
 					if (item_types != null) {
 						int ind = 0;
 						foreach (mode_controller.mode_shop_item_type type in item_types) {
@@ -180,7 +180,7 @@ namespace brilarex.ui {
 
 
 							Image l_image = new Image();
-							l_image.Source = type.icon;
+							l_image.Source = type.get_icon();
 							l_image.Margin = new Thickness(10.0, 0, 2, 2);
 							l_image.Height = double.NaN;
 							l_image.Width = double.NaN;
@@ -192,7 +192,7 @@ namespace brilarex.ui {
 
 
 							System.Windows.Controls.Label l_text = new System.Windows.Controls.Label();
-							l_text.Content = " - " + type.name;
+							l_text.Content = " - " + type.get_name();
 							l_text.Margin = new Thickness(0, 0, 0, 2);
 							l_text.Style = lstyle;
 							l_text.FontSize = 12.0;
@@ -212,9 +212,9 @@ namespace brilarex.ui {
 						c_shop_company_items child = new c_shop_company_items();
 						child.company = company_items[i];
 						child.culture = culture;
-						child.Tag = company_items[i].identifier;
+						child.Tag = company_items[i].get_identifier();
 						child._logo._image.Click += _button_about_Click;
-						child._logo._image.Tag = company_items[i].identifier;// таг это идентификатор фирмы 
+						child._logo._image.Tag = company_items[i].get_identifier();// таг это идентификатор фирмы 
 
 						_items.Children.Add(child);
 						foreach (var elem in child._stack.Children) {
@@ -288,7 +288,7 @@ namespace brilarex.ui {
 			foreach (c_shop_company_items child in _items.Children) {
 				if (child.IsVisible) {
 					SortedSet<int> checked_element = child.get_check();
-					foreach (int id in checked_element) _app.states.shop_add(_index, child.company.identifier, id);
+					foreach (int id in checked_element) _app.states.shop_add(_index, child.company.get_identifier(), id);
 				}
 				index++;
 			}
@@ -306,11 +306,11 @@ namespace brilarex.ui {
 			_info_company.Visibility = Visibility.Visible;
 			_about_company._button_close.Click += _button_about_close_Click;
 
-			_about_company.image = fac_item.logo;
+			_about_company.image = fac_item.get_logo();
 			
-			_about_company.header = fac_item.name;
-			_about_company.www = fac_item.web;
-			_about_company.text = fac_item.desc;
+			_about_company.header = fac_item.get_name();
+			_about_company.www = fac_item.get_web();
+			_about_company.text = fac_item.get_desc();
 
 		}
 		private void _button_about_close_Click(object sender, RoutedEventArgs e) {

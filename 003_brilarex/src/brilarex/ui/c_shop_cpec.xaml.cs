@@ -1,6 +1,4 @@
 using renralio.localization;
-using renralio.visual;
-using renralio.visual.Extensions;
 using InTheHand.Net.Sockets;
 using mode_controller;
 using brilarex.program;
@@ -39,7 +37,7 @@ namespace brilarex.ui
             this.InitializeComponent();
 
             if (_app.mode != null)
-                _header_rec_panel.Text = _app.mode.recomendation_header;
+                _header_rec_panel.Text = _app.mode.get_recomendation_header();
 
             _shop_control_check = 0;
             update_button();

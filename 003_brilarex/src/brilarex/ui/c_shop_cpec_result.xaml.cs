@@ -1,6 +1,4 @@
 using renralio.localization;
-using renralio.visual;
-using renralio.visual.Extensions;
 using InTheHand.Net.Sockets;
 using mode_controller;
 using System.Collections.Generic;

@@ -1,7 +1,5 @@
 using renralio.localization;
 using renralio.service;
-using renralio.visual;
-using renralio.visual.Extensions;
 using InTheHand.Net.Sockets;
 using mode_controller;
 using brilarex.program;

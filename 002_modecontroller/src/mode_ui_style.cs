@@ -1,0 +1,4 @@
+namespace mode_controller {
+    public interface mode_ui_style {
+    }
+}
