@@ -255,6 +255,7 @@ namespace brilarex.program
 
 	    _list.Remove(last);
 	    _list.Add(profile.name, profile);
+	    _update = true;
 	    
 	    return true;
 	}

@@ -71,7 +71,6 @@ namespace brilarex.ui
 				_timer.Interval = new TimeSpan(100000);
 				_timer.Tick += timer_tick;
 				_timer.Start();
-				measure_device_start();
 			}
 			else
 			if (!_device.is_connected)
@@ -263,7 +262,7 @@ namespace brilarex.ui
 							for (int l = 0; l < 4096 * 16; l++, k++)
 								measure_device_result_set(d, data[k]);
 							_result.add(d);
-							filenames_new[(i * 4) + j] = System.IO.Path.GetFullPath(filenames[i]) + System.IO.Path.GetFileNameWithoutExtension(filenames[i]) + "_" + j + ".brt2";
+							filenames_new[(i * 4) + j] = System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(filenames[i])) + System.IO.Path.DirectorySeparatorChar + System.IO.Path.GetFileNameWithoutExtension(filenames[i]) + "_" + j + ".brt2";
 						}
 					}
 					filenames = filenames_new;
@@ -492,7 +491,7 @@ namespace brilarex.ui
 						_app.states.archive.save();
 						_app.states.profiles.current.last_time = System.DateTime.Now;
 						_result.write(_app.states.get_archive_item_filename(item.id), _app.states.get_archive_item_suffix());
-						_app.states.profiles.save();
+						_app.states.profiles.save(true);
 					}
 					_app.main_window.Topmost = true;
 					_app.main_window.Focusable = true;
