@@ -122,7 +122,6 @@ namespace brilarex.ui {
         return;
       _device = _app.states.device;
       _device.update_event += on_device_state_update;
-      _device.update_event += on_device_state_update;
       _device.update_key_event += delegate_update_key;
       if (_app.mode == null  || _app.mode.get_valid_devices() == null) {
         if (_app.mode != null)
@@ -208,7 +207,7 @@ namespace brilarex.ui {
     }
 
     #region Localization
-    protected void localization(string code) {
+    public void localization(string code) {
 
       var c = this.get_localizator();
       c.change_current_by_code(code);
@@ -243,7 +242,7 @@ namespace brilarex.ui {
     public bool page_change(i_page page) {
       if (!_page_controller.page_change(page)) {
         if (_page_controller.page_present(page))
-          this.Dispatcher.Invoke(new Action(
+          this.Dispatcher.BeginInvoke(new Action(
               () => _page_controller.page_change(page)
           ));
         else
@@ -269,7 +268,7 @@ namespace brilarex.ui {
     public bool page_change(i_page page, i_page_param param) {
       if (!_page_controller.page_change(page, param)) {
         if (_page_controller.page_present(page)) {
-          this.Dispatcher.Invoke(new Action(
+          this.Dispatcher.BeginInvoke(new Action(
               () => _page_controller.page_change(page, param)
           ));
           return true;

@@ -117,6 +117,7 @@ namespace brilarex.ui
 
     private void on_webview_Loaded(object sender, System.Windows.Navigation.NavigationEventArgs e)
     {
+      set_images();
     }
   }
 }

@@ -45,7 +45,10 @@ namespace brilarex.ui
                             _app.states.profiles.current_exit();
                             _app.states.profiles.remove(name, profile.pass);
                             _app.states.profiles.save();
+                            _app.states.shop_clear();
+                            _app.main_window.toolbars_update_state();
                             _app.main_window.update_profile_info();
+                            _app.main_window.update_shop();
                         }
                     }
 

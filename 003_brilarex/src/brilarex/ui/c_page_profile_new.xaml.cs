@@ -52,6 +52,10 @@ namespace brilarex.ui
 			_login.Text = string.Empty;
 			_birthday.SelectedDate = null;
 			_sex.SelectedValue = null;
+			_list_mail_to.Children.Clear();
+			_a_mail_to_list.Clear();
+			_d_mail_to_list.Clear();
+			_e_mail_to = null;
 
             // Invalids
             _text_login_invalid.Visibility = Visibility.Collapsed;
@@ -75,6 +79,7 @@ namespace brilarex.ui
 				
 			_checkbox_privacy_policy.IsChecked = false;
 			update_buttons();
+			update_state();
 		}
 
 		// Деактивация

@@ -131,7 +131,7 @@ namespace brilarex.ui {
 
 					int rows = 0;
 					int cols = _app.mode.shop_organ_companyes_col;
-					if (m_shop_organ_types.Length % cols == 0) rows = m_shop_organ_types.Length / cols; else rows = m_shop_organ_types.Length / cols + 1;
+					if (m_shop_organ_types[_index].Count % cols == 0) rows = m_shop_organ_types[_index].Count / cols; else rows = m_shop_organ_types[_index].Count / cols + 1;
 					while (_grid_shop.ColumnDefinitions.Count < cols) _grid_shop.ColumnDefinitions.Add(new ColumnDefinition());
 
 					Style tstyle = (Style)this.FindResource("style_checkbox_small");
@@ -158,6 +158,7 @@ namespace brilarex.ui {
 
 							item.Checked += on_check_company;
 							item.Unchecked += on_check_company;
+							item.IsChecked = _selected != null && _selected.Contains(company_items[j].get_identifier());
 
 							_shop_control.Add(item);
 							_grid_shop.Children.Add(item);
@@ -247,7 +248,7 @@ namespace brilarex.ui {
 		#endregion
 		#region вызов веб-сайта
 		private void LinkedLabelClicked(Object sender, System.EventArgs e) {
-			if (((Hyperlink)sender).NavigateUri != null) System.Diagnostics.Process.Start(((Hyperlink)sender).NavigateUri.ToString());
+			if (((Hyperlink)sender).NavigateUri != null) System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(((Hyperlink)sender).NavigateUri.ToString()) { UseShellExecute = true });
 		}
 		#endregion
 		#region рекомендации и магазин

@@ -127,7 +127,7 @@ namespace brilarex.ui
                     {
 
                         _home._shop_spec_message = true;
-                        c_page_message pm = c_page_message.modal_yesno(_app, c_page_home.cv_confirmation_spec_delete,
+                        c_page_message.modal_yesno(_app, c_page_home.cv_confirmation_spec_delete,
                             null,
                             _app.culture.localize_uid("message_confirmation_list_clear"), _home);
                         

@@ -107,7 +107,7 @@ namespace renralio.controls
         {
             base.OnRenderSizeChanged(sizeInfo);
             Size _pixelsize = GetElementPixelSize(this); 
-            double _width   = _pixelsize.Width; 
+            double _width   = sizeInfo.NewSize.Width;
             double _height  = sizeInfo.NewSize.Height;
             if (_width > 0 && _height > 0)
             {
