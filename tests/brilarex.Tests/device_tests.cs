@@ -110,6 +110,10 @@ namespace brilarex.Tests
             Assert.False(_device.is_connected);
             Assert.False(_device.is_valid_key);
             Assert.False(_device.measure(99, 100, false));
+            Assert.Empty(_statuses);   // a probe that binds nothing raises no disconnect (the measuring page would stop)
+
+            _device.device = null;
+            Assert.True(_device.is_valid_key);
         }
 
         [Fact]

@@ -39,15 +39,15 @@ namespace brilarex.Tests
             Assert.Equal(new[] { "0xA8000000", "0xA8500000" }, m.get_valid_devices());
             Assert.Equal(new[] { "russian", "english" }, m.get_localization());
             m.localization("en");
-            Assert.Equal("Heart", m.get_recomendation(0));
-            Assert.Equal(new[] { new[] { "Cardio complex", "https://example.org/cardio" }, new[] { "Rest", "" } }, m.get_complexes(0, 2));
-            Assert.Empty(m.get_complexes(3, 2));
+            Assert.Equal("Heart", m.get_recomendation(2));
+            Assert.Equal(new[] { new[] { "Cardio complex", "https://example.org/cardio" }, new[] { "Rest", "" } }, m.get_complexes(2, 2));
+            Assert.Empty(m.get_complexes(8, 2));
 
             var organs = m.get_shop_organ_companyes(2);
-            Assert.Equal(new[] { 10, 20 }, organs[0].Keys.OrderBy(k => k));
-            Assert.Equal(new[] { 10 }, organs[3].Keys);
+            Assert.Equal(new[] { 10, 20 }, organs[2].Keys.OrderBy(k => k));
+            Assert.Equal(new[] { 10 }, organs[8].Keys);
             Assert.Empty(organs[1]);
-            Assert.Equal(new[] { 20 }, m.get_shop_organ_companyes(1)[0].Keys);
+            Assert.Equal(new[] { 20 }, m.get_shop_organ_companyes(1)[2].Keys);
             Assert.Null(m.get_shop_organ_companyes(5));
         }
     }

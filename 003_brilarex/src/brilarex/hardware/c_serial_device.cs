@@ -55,8 +55,10 @@ namespace brilarex.hardware
 						set_status(a_device.e_status.disconnect);
 					_device = value;
 					if (value == null)
+					{
+						_is_valid_key = true;   // no key read from a device now
 						return;
-					set_status(a_device.e_status.connect);
+					}
 					SerialPort port = new SerialPort();
 					try
 					{
@@ -73,10 +75,10 @@ namespace brilarex.hardware
 					catch (Exception) { }
 					if (!_is_connected)
 					{
-						port.Dispose();
-						set_status(a_device.e_status.disconnect);
+						port.Dispose();   // a probe that found no valid device changes no status
 						return;
 					}
+					set_status(a_device.e_status.connect);
 					port.ReadTimeout = cv_reply_ms;
 					_port = port;
 					_thread = new Thread(() => run(port)) { IsBackground = true };
@@ -255,9 +257,12 @@ namespace brilarex.hardware
 			if (on == _is_key_on)
 				return;
 			_is_key_on = on;
-			a_device.delegate_update_key handler = update_key_event;
-			if (handler != null)
-				raise(() => handler(this, on));
+			raise(() =>
+			{
+				a_device.delegate_update_key handler = update_key_event;
+				if (handler != null)
+					handler(this, on);
+			});
 		}
 
 		void block_reply(int first, byte[] data, bool crc_ok)
@@ -268,12 +273,13 @@ namespace brilarex.hardware
 				_result = false;
 			Array.Copy(data, 0, _buffer, first, data.Length);
 			_received = first + data.Length;
-			a_device.delegate_update_progress handler = update_progress_event;
-			if (handler != null)
+			a_device.c_event_update_progress_args args = new a_device.c_event_update_progress_args(_request, _received);
+			raise(() =>
 			{
-				a_device.c_event_update_progress_args args = new a_device.c_event_update_progress_args(_request, _received);
-				raise(() => handler(this, args));
-			}
+				a_device.delegate_update_progress handler = update_progress_event;
+				if (handler != null)
+					handler(this, args);
+			});
 			if (_received < _request)
 				return;
 			_is_busy = false;
@@ -298,11 +304,15 @@ namespace brilarex.hardware
 				return;
 			a_device.c_event_update_state_args args = new a_device.c_event_update_state_args(_status, status);
 			_status = status;
-			a_device.delegate_update_state handler = update_event;
-			if (handler != null)
-				raise(() => handler(this, args));
+			raise(() =>
+			{
+				a_device.delegate_update_state handler = update_event;
+				if (handler != null)
+					handler(this, args);
+			});
 		}
 
+		// the handlers are read when the event is delivered: a page that unsubscribed meanwhile gets nothing
 		void raise(Action action)
 		{
 			if (_context != null)

@@ -8,9 +8,9 @@ namespace brilarex.software
 		public const int cv_number_measure_point = 65536;
 		// период точки, 0,1 мкс (152,6 мкс)
 		public const ushort cv_frequence_point = 1526;
-		// замер: прибор меряет 65536 * 152,6 мкс = 10,0007 с; окно чуть короче (запас на шаг таймера 10 мс),
+		// замер: прибор меряет 65536 * 152,6 мкс = 10,0007 с; окно короче на 0,5 с (запас на таймер 10 мс и занятый поток окна),
 		// чтобы данные, даже последнего замера, пришли после окна, в паузе после него
-		public const double cv_time_measure_s = 9.9;
+		public const double cv_time_measure_s = 9.5;
 		public const double cv_time_measure_between_s = 5;
 		public const double cv_time_cicle_between_s = 10;
 		public const double cv_time_cicle_s = cv_number_measure * cv_time_measure_s + (cv_number_measure - 1) * cv_time_measure_between_s;

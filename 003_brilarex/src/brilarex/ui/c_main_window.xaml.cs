@@ -499,7 +499,7 @@ namespace brilarex.ui {
     }
 
     private void _shop_button_Click(object sender, RoutedEventArgs e) {
-      if (_app.states.shop_count() != 0) {
+      if (_app.states.shop_count() != 0 && !_app.states.is_measuring) {
         _page_controller.page_change((i_page)null);
         _page_controller.page_change(_page_shop);
       }

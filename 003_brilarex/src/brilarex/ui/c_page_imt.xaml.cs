@@ -27,11 +27,8 @@ namespace brilarex.ui
         public void on_activate(i_page_param param)
         {
             c_profile profile = _app.states.profiles.current;
-            if (profile != null)
-            {
-                _weight.Text = profile.weight;
-                _length.Text = profile.length;
-            }
+            _weight.Text = profile != null ? profile.weight : string.Empty;
+            _length.Text = profile != null ? profile.length : string.Empty;
             _text_invalid.Visibility = Visibility.Collapsed;
             _value.Content = string.Empty;
             _band.Content = string.Empty;

@@ -38,8 +38,8 @@ namespace brilarex.ui
         {
             _params = param as c_params;
             c_archive archive = _app.states.archive;
-            _item = archive[archive.count - 1];
-            _comment.Text = _item.comment;
+            _item = archive.count > 0 ? archive[archive.count - 1] : null;
+            _comment.Text = _item != null ? _item.comment : string.Empty;
         }
 
         public void on_deactivate()
@@ -55,8 +55,11 @@ namespace brilarex.ui
 
         private void on_button_save_click(object sender, RoutedEventArgs e)
         {
-            _item.comment = _comment.Text;
-            _app.states.archive.save();
+            if (_item != null)
+            {
+                _item.comment = _comment.Text;
+                _app.states.archive.save();
+            }
             _app.main_window.page_change(_params.page_return);
         }
     }

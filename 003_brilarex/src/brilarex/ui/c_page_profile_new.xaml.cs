@@ -52,6 +52,7 @@ namespace brilarex.ui
 			_login.Text = string.Empty;
 			_birthday.SelectedDate = null;
 			_sex.SelectedValue = null;
+			_distr.Text = string.Empty;
 			_list_mail_to.Children.Clear();
 			_a_mail_to_list.Clear();
 			_d_mail_to_list.Clear();

@@ -66,6 +66,7 @@ namespace brilarex.ui
             string server = config.mail_server;
             int port = config.mail_port;
             string sender = config.mail_sender;
+            _app.main_window.toolbars_enable = false;
 
             Task.Run(() =>
             {
@@ -84,6 +85,7 @@ namespace brilarex.ui
 
                 Dispatcher.BeginInvoke(new Action(() =>
                 {
+                    _app.main_window.toolbars_enable = true;
                     string text = error == null ? _culture.localize_uid("send_mail_done") : _culture.localize_uid("send_mail_error") + "\n" + error;
                     c_page_message.modal_warning(_app, this, null, text, p.page_return);
                 }));

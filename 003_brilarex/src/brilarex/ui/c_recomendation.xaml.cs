@@ -125,7 +125,7 @@ namespace brilarex.ui {
 				if (_text_rec_header.Text.Length == 0) _text_rec_header.Visibility = Visibility.Collapsed; else _text_rec_header.Visibility = Visibility.Visible;
 				if (_text_shop_header.Text.Length == 0) _text_shop_header.Visibility = Visibility.Collapsed; else _text_shop_header.Visibility = Visibility.Visible;
 
-				if (_app.mode.enable_shop() && _app.mode.get_shop_organ_companyes(_value) != null) {
+				if (_app.mode.enable_shop() && _app.mode.get_shop_organ_companyes(_value) != null && _app.mode.get_shop_organ_companyes(_value)[_index].Count != 0) {
 					_shop_control = new List<System.Windows.Controls.Control>();
 					Dictionary<int, mode_controller.mode_shop_company>[] m_shop_organ_types = _app.mode.get_shop_organ_companyes(_value);
 

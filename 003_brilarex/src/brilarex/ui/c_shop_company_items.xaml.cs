@@ -17,6 +17,7 @@ namespace brilarex.ui
             {
                 _company = value;
                 _logo._picture.Source = value.get_logo();
+                _logo._name.Text = value.get_name();
                 _stack.Children.Clear();
                 foreach (mode_shop_item item in value.get_items().Values)
                 {
