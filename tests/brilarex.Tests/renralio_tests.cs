@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xunit;
 using renralio.hardware;
 using renralio.localization;
@@ -28,20 +29,16 @@ namespace brilarex.Tests
                     Assert.True(spectrum[k] < 1e-6);
         }
 
-        // c_localization's file list goes through WPF's Application; its own add() reads the cultures.
-        class c_test_localization : c_localization
+        static c_localization load_cultures(string[] confirmation)
         {
-            public c_test_localization(string[] confirmation)
-            {
-                foreach (string name in new[] { "culture_base.xml", "culture_child.xml" })
-                    add(typeof(renralio_tests).Assembly.GetManifestResourceStream("brilarex.Tests.data." + name), confirmation);
-            }
+            return new c_test_localization(new[] { "culture_base.xml", "culture_child.xml" }.Select(name =>
+                typeof(renralio_tests).Assembly.GetManifestResourceStream("brilarex.Tests.data." + name)), confirmation);
         }
 
         [Fact]
         public void localization_finds_a_code_by_its_first_part_and_falls_back_to_the_parent()
         {
-            c_localization loc = new c_test_localization(null);
+            c_localization loc = load_cultures(null);
 
             Assert.Equal("child", loc.change_current_by_code("ru-RU").name);
             Assert.Equal("Privet", loc.localize_uid("hello"));
@@ -49,7 +46,7 @@ namespace brilarex.Tests
             Assert.Null(loc.localize_uid("missing"));
 
             Assert.Equal("base", loc.change_current_by_code("de").name);
-            Assert.Single(new c_test_localization(new[] { "base" }).languages);
+            Assert.Single(load_cultures(new[] { "base" }).languages);
         }
 
         class c_test_page : i_page

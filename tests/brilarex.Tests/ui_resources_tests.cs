@@ -42,26 +42,17 @@ namespace brilarex.Tests
             return XElement.Load(Path.Combine(program_source(), "resource/localization.xml"));
         }
 
-        // c_localization reads its file list through WPF's Application (add_resource), which the plain runtime
-        // lacks: here each culture file of /resource/localization.xml goes to c_localization's own add()
-        class c_program_localization : c_localization
+        // each culture file of /resource/localization.xml
+        static c_test_localization load_cultures()
         {
-            public readonly bool[] added;
-
-            public c_program_localization()
-            {
-                added = localization_list().Descendants("file").Select(file =>
-                {
-                    using (Stream stream = File.OpenRead(Path.Combine(program_source(), (string)file.Attribute("path"))))
-                        return add(stream, null);
-                }).ToArray();
-            }
+            return new c_test_localization(localization_list().Descendants("file").Select(file =>
+                (Stream)File.OpenRead(Path.Combine(program_source(), (string)file.Attribute("path")))), null);
         }
 
         [Fact]
         public void every_listed_culture_loads_and_resolves_every_uid_the_code_uses()
         {
-            c_program_localization loc = new c_program_localization();
+            c_test_localization loc = load_cultures();
             Assert.All(loc.added, Assert.True);
             Assert.Equal(loc.added.Length, loc.languages.Length);
             Assert.Contains(loc.languages, c => c.info.name == (string)localization_list().Attribute("default"));
@@ -88,7 +79,7 @@ namespace brilarex.Tests
             List<string> named = source_texts().SelectMany(text =>
                 Regex.Matches(text, "\"([\\\\/]+resource[\\\\/][^\"]+)\"").Select(m => m.Groups[1].Value)).ToList();
             named.AddRange(localization_list().Descendants("file").Select(f => (string)f.Attribute("path")));
-            foreach (i_culture culture in new c_program_localization().languages)
+            foreach (i_culture culture in load_cultures().languages)
             {
                 // c_page_help opens the program folder + source_help; the others are read as pack resources
                 Assert.True(File.Exists(AppContext.BaseDirectory.TrimEnd('/', '\\') + culture.localize_uid("source_help").Replace('\\', '/')));
@@ -108,7 +99,7 @@ namespace brilarex.Tests
         [Fact]
         public void fennevan_message_has_a_text_for_each_organ_and_nosology_colour()
         {
-            i_culture[] cultures = new c_program_localization().languages;
+            i_culture[] cultures = load_cultures().languages;
             Assert.NotEmpty(cultures);
             foreach (i_culture culture in cultures)
                 for (int organ = 1; organ <= 5; organ++)
