@@ -218,6 +218,7 @@ namespace brilarex.ui
         private void on_organ_click(object sender, MouseButtonEventArgs e)
         {
             c_nosology_view_result view = _views[(int)((Label)sender).Tag];
+            if (view.result.human.code == 0 && view.result.energy.code == 0) return;
             int i = (int)view.tag - 1;
             int value1 = _item.result[(int)e_page_app_profile_measures_index.norm][i];
             int value2 = _item.result[(int)e_page_app_profile_measures_index.range][i];

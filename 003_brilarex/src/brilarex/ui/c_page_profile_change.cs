@@ -290,7 +290,7 @@ namespace brilarex.ui
 					}
 				}
 				_profiles.set_remember(false);
-				_profiles.save();
+				_profiles.save(true);
 			}
 		}
 		#endregion

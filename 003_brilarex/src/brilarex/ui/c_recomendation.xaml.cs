@@ -86,6 +86,7 @@ namespace brilarex.ui {
 			_button_accept.Content = culture.localize_uid(_button_accept.Uid);
 			_button_back.Content = culture.localize_uid(_button_back.Uid);
 			_button_add.Content = culture.localize_uid(_button_add.Uid);
+			_button_close.Content = culture.localize_uid(_button_close.Uid);
 
 			if (_app.mode != null) {
 				String[][] mdrs = _app.mode.get_complexes(_index, _value);
