@@ -54,9 +54,10 @@ namespace brilarex.Tests
             public c_page_navigation redirect;
             public i_page_param activated;
             public int deactivated;
+            public bool fail;
             public object tag { get; set; }
             public c_page_navigation on_redirect(i_page_param param) { return redirect; }
-            public void on_activate(i_page_param param) { activated = param; }
+            public void on_activate(i_page_param param) { activated = param; if (fail) throw new InvalidOperationException(); }
             public void on_deactivate() { deactivated++; }
         }
 
@@ -81,6 +82,12 @@ namespace brilarex.Tests
             Assert.Null(guarded.activated);
             Assert.Equal(1, first.deactivated);
             Assert.False(nested);
+
+            // a page that fails to open does not block the next change
+            guarded.redirect = null;
+            guarded.fail = true;
+            Assert.Throws<InvalidOperationException>(() => controller.page_change(guarded));
+            Assert.True(controller.page_change(first));
         }
 
         [Theory]

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -57,16 +58,29 @@ namespace brilarex.Tests
         [Fact]
         public void profiles_and_config_are_saved_at_exit_and_read_back()
         {
-            c_state state = logged_in(e_human_sex.woman);
-            state.profiles.set_remember(true);
-            state.config.localize = "en";
-            state.Dispose();
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                // saved under one regional date format, read under another
+                CultureInfo.CurrentCulture = new CultureInfo("ru-RU");
+                c_state state = logged_in(e_human_sex.woman);
+                DateTime birthday = state.profiles.current.birthday;
+                state.profiles.set_remember(true);
+                state.config.localize = "en";
+                state.Dispose();
 
-            c_state again = c_state.create();
-            Assert.Equal("ann", again.profiles.current.name);
-            Assert.Equal(e_human_sex.woman, again.profiles.current.sex);
-            Assert.NotNull(again.archive);
-            Assert.Equal("en", again.config.localize);
+                CultureInfo.CurrentCulture = new CultureInfo("en-US");
+                c_state again = c_state.create();
+                Assert.Equal("ann", again.profiles.current.name);
+                Assert.Equal(e_human_sex.woman, again.profiles.current.sex);
+                Assert.Equal(birthday, again.profiles.current.birthday);
+                Assert.NotNull(again.archive);
+                Assert.Equal("en", again.config.localize);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -21,7 +21,7 @@ partial class c_profile
 	      writer.WriteAttributeString(cv_attribute_name, _name);
 	      writer.WriteAttributeString(cv_attribute_distr, _distr);
 	      writer.WriteAttributeString(cv_attribute_pass, _pass);
-	      writer.WriteAttributeString(cv_attribute_birthday, _birthday.ToString());
+	      writer.WriteAttributeString(cv_attribute_birthday, _birthday.ToString("o"));
 	      writer.WriteAttributeString(cv_attribute_sex, ((int)_sex).ToString());
 	      writer.WriteAttributeString(cv_attribute_mail, _mail.address);
 	      writer.WriteAttributeString(cv_attribute_remember, _remember.ToString());
@@ -36,7 +36,7 @@ partial class c_profile
 	         writer.WriteAttributeString(cv_attribute_length, length);
 
 	      if (_last_time != cv_zerotime)
-	         writer.WriteAttributeString(cv_attribute_lasttime, _last_time.ToString());
+	         writer.WriteAttributeString(cv_attribute_lasttime, _last_time.ToString("o"));
 	}
 
 	public void ReadXml(XmlReader reader)

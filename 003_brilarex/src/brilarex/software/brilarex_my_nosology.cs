@@ -10,7 +10,7 @@ using System.Numerics;
 namespace brilarex.software {
 //-------------------------------------------------------------------------------------------------
 public class с_nosology {
-  protected static readonly double[] cv_frequency_kidney          = new double[]{43,53,54,54.25,54,5,63,86};
+  protected static readonly double[] cv_frequency_kidney          = new double[]{43,53,54,54.25,54.5,63,86};
   protected static readonly double[] cv_frequency_kidney_risk1    = new double[]{2.8,3.3,3.5,8.1};
   protected static readonly double[] cv_frequency_kidney_risk2    = new double[]{2.8,3.3,3.5,8.1,9.2};
   protected static readonly double[] cv_frequency_kidney_risk3    = new double[]{3.5,8.1,43,53,54,63,86};

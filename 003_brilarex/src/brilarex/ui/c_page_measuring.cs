@@ -156,7 +156,7 @@ namespace brilarex.ui
 
 		protected UInt16[] load_file(string filename, bool brt3)
 		{
-			System.IO.StreamReader stream = new System.IO.StreamReader(filename);
+			using System.IO.StreamReader stream = new System.IO.StreamReader(filename);
 			stream.ReadLine();
 			stream.ReadLine();
 			stream.ReadLine();

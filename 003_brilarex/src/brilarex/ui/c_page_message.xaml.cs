@@ -120,6 +120,7 @@ namespace brilarex.ui
         public void on_activate(i_page_param param)
         {
             _buttons.Children.Clear();
+            _buttons.RowDefinitions.Clear();
 
             if ((_params = param as c_params) != null)
             {

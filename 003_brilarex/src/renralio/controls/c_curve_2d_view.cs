@@ -110,7 +110,7 @@ namespace renralio.controls
 
         public bool curve_add(object identifier, c_curve_2d curve, Pen pen, bool show, int index)
         {
-            if (_curves.ContainsKey(curve))
+            if (_curves_arr.Exists(x => x.curve == curve))
                 return true;
             else if (_curves.ContainsKey(identifier))
                 return false;
@@ -164,6 +164,7 @@ namespace renralio.controls
             object _indentifier;
             c_curve _curve;
             int _idx = 0;
+            Dictionary<object, c_curve> _listed = new Dictionary<object, c_curve>();
 
             _curves_arr.Clear();
 
@@ -177,8 +178,10 @@ namespace renralio.controls
                     _curve.index = _idx;
                     _idx++;
                     _curves_arr.Add(_curve);
+                    _listed[_indentifier] = _curve;
                 }
             }
+            _curves = _listed;
 
             redraw_update();
         }
@@ -279,10 +282,9 @@ namespace renralio.controls
             get { return _curves_arr.Count; }
         }
 
-        public int find(c_curve_1d c)
+        public int find(c_curve_2d c)
         {
-            c_curve _curve;
-            _curves.TryGetValue(c, out _curve);
+            c_curve _curve = _curves_arr.Find(x => x.curve == c);
             if (_curve != null)
                 return _curve.index;
             else

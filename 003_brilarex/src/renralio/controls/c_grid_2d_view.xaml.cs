@@ -59,11 +59,11 @@ namespace renralio.controls
 
         [Category("Rulers")]
         [DisplayName("Horz align")]
-        public e_ruler_horz_align horz_ruler_align
+        public e_ruler_vert_align horz_ruler_align
         {
             get
             {
-                return (e_ruler_horz_align)_rulers[(int)e_orient.horz]._align;
+                return (e_ruler_vert_align)_rulers[(int)e_orient.horz]._align;
             }
             set
             {

@@ -22,13 +22,13 @@ namespace renralio.draw
         public Size transform_size(Size s)
         {
             Matrix  mx  = _transform.Matrix;
-            return new Size(s.Width * mx.M11 + s.Height * mx.M21, s.Width * mx.M12 + s.Height * mx.M22);
+            return new Size(System.Math.Abs(s.Width * mx.M11 + s.Height * mx.M21), System.Math.Abs(s.Width * mx.M12 + s.Height * mx.M22));
         }
 
         public Size transform_size(s_vector_2d s)
         {
             Matrix  mx  = _transform.Matrix;
-            return new Size(s._x * mx.M11 + s._y * mx.M21, s._x * mx.M12 + s._y * mx.M22);
+            return new Size(System.Math.Abs(s._x * mx.M11 + s._y * mx.M21), System.Math.Abs(s._x * mx.M12 + s._y * mx.M22));
         }
 
         public s_vector_2d transform_size_vector(Size s)
@@ -73,17 +73,17 @@ namespace renralio.draw
 
         public s_range_2d transform_range(Rect r)
         {
-            return new s_range_2d(transform_vector(r.TopLeft), transform_size_vector(r.Size));
+            return new s_range_2d(transform_vector(r.TopLeft), transform_vector(r.BottomRight));
         }
 
         public Rect transform_rect(s_range_2d r)
         {
-            return new Rect(transform_vector(r._min), transform_size(r.size));
+            return new Rect(transform_vector(r._min), transform_vector(r._max));
         }
 
         public Rect transform_rect(Rect r)
         {
-            return new Rect(transform_vector(r.TopLeft), transform_size(r.Size));
+            return new Rect(transform_vector(r.TopLeft), transform_vector(r.BottomRight));
         }
 
         public static MatrixTransform generate_transform_matrix(s_range_2d range_show, s_vector_2d size_view)

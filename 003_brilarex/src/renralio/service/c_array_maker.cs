@@ -107,6 +107,8 @@ public class c_array_maker<t_type> : IDisposable
             { _fill(al); }
         catch (Exception e)
             {
+            lock (_synch)
+                _started = false;
             throw new c_exception_error(e);
             }
             
@@ -114,28 +116,31 @@ public class c_array_maker<t_type> : IDisposable
             {
             _started = false;
             _array = al.ToArray();
-            
-            send_event(c_end_args.e_result.ok, _array);
-            
-            return _array;
             } // lock (_synch) ...
+            
+        send_event(c_end_args.e_result.ok, _array);
+            
+        return _array;
         } // public void c_array_maker::enumerate ()
 
     public t_type[] try_enumerate ()
         {
         List<t_type> al;
+        c_end_args.e_result result = c_end_args.e_result.ok;
 
         lock (_synch)
             {
             if (_dispather == null || (_monopoly && _started))
-                {
-                send_event(c_end_args.e_result.block, _array);
-                return _array;
-                }
-                
-            _started = true;
+                result = c_end_args.e_result.block;
+            else
+                _started = true;
             } // lock (_synch) ...
 
+        if (result == c_end_args.e_result.block)
+            {
+            send_event(result, _array);
+            return _array;
+            }
             
         al = new List<t_type>();
 
@@ -145,6 +150,7 @@ public class c_array_maker<t_type> : IDisposable
             }
         catch
             {
+            result = c_end_args.e_result.breaked;
             if (_clear) 
                 al.Clear();
             } // catch ...
@@ -153,11 +159,11 @@ public class c_array_maker<t_type> : IDisposable
             {
             _started = false;
             _array = al.ToArray();
-            
-            send_event(c_end_args.e_result.ok, _array);
-            
-            return _array;
             } // lock (_synch) ...
+            
+        send_event(result, _array);
+            
+        return _array;
         } // public void try_enumerate ()
 
     public bool begin ()
@@ -186,6 +192,7 @@ public class c_array_maker<t_type> : IDisposable
     protected void  proc ()
         {
         List<t_type> al = new List<t_type>();
+        c_end_args.e_result result = c_end_args.e_result.ok;
 
         try
             { 
@@ -193,6 +200,7 @@ public class c_array_maker<t_type> : IDisposable
             }
         catch
             {
+            result = c_end_args.e_result.breaked;
             if (_clear) 
                 al.Clear();
             } // catch ...
@@ -205,7 +213,7 @@ public class c_array_maker<t_type> : IDisposable
             _thread = null;
             } // lock (_synch) ...
 
-        send_event(c_end_args.e_result.ok, _array);
+        send_event(result, _array);
         } // protected void  proc ()
 
     protected void send_event(c_end_args.e_result result, t_type[] array)

@@ -328,6 +328,7 @@ namespace renralio.ui
 	    i_page result;
 
 	    _navigating = true;
+	    try {
 	    result = page;
 
 	    // Вызов обработчика события перед активацией страницы.
@@ -382,6 +383,9 @@ namespace renralio.ui
 
 	    _navigating = false;
 	    return result == null;
+	    } finally {
+		_navigating = false;
+	    }
 	}
 
 	/// <summary>

@@ -491,6 +491,7 @@ namespace brilarex.program.last
             this._mode_delta = mode.mode_delta;
             this._hall_norm = mode.hall_norm;
             this._freq_delt = mode.freq_delt;
+            this._weight_bound = mode.weight_bound;
             this._with_weights = mode.with_weights;
             this._window_size = mode.window_size;
             this._window_mode = mode.window_mode;
@@ -569,10 +570,9 @@ namespace brilarex.program.last
 
         public static Boolean operator !=(c_color_fennevan_1 a, c_color_fennevan_1 b)
         {
-            if ((a == (c_color_fennevan_1)null || b == (c_color_fennevan_1)null)
-                && !Object.ReferenceEquals(a, b))
+            if (a == (c_color_fennevan_1)null || b == (c_color_fennevan_1)null)
             {
-                return false;
+                return !Object.ReferenceEquals(a, b);
             }
 
             // Return true if the fields match:
@@ -650,10 +650,9 @@ namespace brilarex.program.last
 
         public static Boolean operator !=(c_color_fennevan_2 a, c_color_fennevan_2 b)
         {
-            if ((a == (c_color_fennevan_2)null || b == (c_color_fennevan_2)null)
-                && !Object.ReferenceEquals(a, b))
+            if (a == (c_color_fennevan_2)null || b == (c_color_fennevan_2)null)
             {
-                return false;
+                return !Object.ReferenceEquals(a, b);
             }
 
             // Return true if the fields match:

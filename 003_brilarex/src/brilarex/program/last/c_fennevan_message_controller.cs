@@ -154,7 +154,7 @@ namespace brilarex.program.last
                 tag = 6;
             }
             // при кардинальном отличии только по нозологиям - оранжевый
-            else if (valOrgan == 0 && valNosologies == 1 && age < 55)
+            else if (valOrgan == 0 && valNosologies == 1 && age <= 55)
             {
                 sem = e_color.Orange;
                 tag = 5;

@@ -133,7 +133,7 @@ namespace brilarex.program.last
 			cMaxPatientCount = 5;
 
 			cv_number_point = 65536;
-			cv_freq_ar0 = new Double[]{43.00, 53.00, 54.00, 54.25, 54.00, 5.00, 63.00, 86.00};
+			cv_freq_ar0 = new Double[]{43.00, 53.00, 54.00, 54.25, 54.50, 63.00, 86.00};
 			cv_freq_ar1 = new Double[]{2.8, 3.3, 3.5, 8.1};
 			cv_freq_ar2 = new Double[]{2.8f, 3.3f, 3.5f, 8.1f, 9.2f};
 			cv_freq_ar3 = new Double[]{3.5, 8.1f, 43.00, 53.00, 54.00, 63.00, 86.00};

@@ -124,7 +124,7 @@ namespace brilarex.program.last
             d2 = 1 + d3;
             d5 = d4;
             k2 = 2;
-            while (k2 <= (int)(tnn / 5))
+            while (k2 <= (int)(tnn / 4))
             {
                 k3 = k2 + k2 - 2;
                 k4 = k3 + 1;
@@ -263,6 +263,7 @@ namespace brilarex.program.last
             }
             if (delta.is_relhall || delta.is_abshall)
             {
+                double[] w = Array.ConvertAll(r, x => x.delta);
                 for (int i = 2; i < r.Length - 1; ++i)
                 {
                     c_digit d;
@@ -276,6 +277,8 @@ namespace brilarex.program.last
                     }
                     Int32 idx_d1 = GetShiftedDeltIdx(r, i, 1, d);
                     Int32 idx_d2 = GetShiftedDeltIdx(r, i, 2, d);
+                    if (idx_d2 == 0)
+                        continue;
 
                     double fav01 = (r[i].delta + r[idx_d1].delta) / 2.0;
                     
@@ -290,13 +293,15 @@ namespace brilarex.program.last
                     double m1 = fav - fav * mode.hall_norm/100.0;
                     if (r[idx_d1].delta > p1 || r[idx_d1].delta < m1)
                     {
-                        r[idx_d1].delta = 1.0;
+                        w[idx_d1] = 1.0;
                     }
                     else
                     {
-                        r[idx_d1].delta = 0.0;
+                        w[idx_d1] = 0.0;
                     }
                 }
+                for (int i = 0; i < r.Length; i++)
+                    r[i].delta = w[i];
             }
             return r;
         }
