@@ -73,7 +73,9 @@ namespace renralio.localization
 		// =====================================================================================
 		protected bool add( System.IO.Stream stream, string[] confirmation )
 		{
-			c_culture culture = new c_culture(stream, _cultures);
+			c_culture culture;
+			using (stream)
+				culture = new c_culture(stream, _cultures);
 			string name = culture.info.name;
 
 			if (!_cultures.ContainsKey(name)
@@ -83,7 +85,7 @@ namespace renralio.localization
 				_cultures.Add(name, culture);
 
 				if (culture.info.code != null && culture.info.code.Length > 0)
-					_languages.Add(culture.info.code, culture);
+					_languages.TryAdd(culture.info.code, culture);
 
 				if (_unknown == cv_none)
 					_unknown = culture;
@@ -199,8 +201,8 @@ namespace renralio.localization
 								}
 							}
 						}
-						if (_unknown_name != null && _unknown_name.Length > 0)
-							_cultures.TryGetValue(_unknown_name, out _unknown);
+						if (_unknown_name != null && _unknown_name.Length > 0 && _cultures.ContainsKey(_unknown_name))
+							_unknown = _cultures[_unknown_name];
 
 						break;
 					}
