@@ -85,12 +85,17 @@ namespace InTheHand.Net.Sockets
         }
     }
 
-    public class BluetoothClient
+    public class BluetoothClient : IDisposable
     {
         public BluetoothDeviceInfo[] DiscoverDevices()
         {
             // This stand-in has no radio: discovery finds nothing.
             return new BluetoothDeviceInfo[0];
+        }
+
+        public void Dispose()
+        {
+            // no radio handle to release
         }
     }
 }

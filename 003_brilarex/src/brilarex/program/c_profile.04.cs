@@ -66,7 +66,7 @@ partial class c_profile
          result = true;
       }
 
-      if (!ReferenceEquals(_mail, mail))
+      if (_mail?.address != mail?.address)
       {
          _mail = mail;
          result = true;

@@ -251,6 +251,7 @@ namespace brilarex.program
 		if (_list[last] != profile)
 		    return false;
 	    } catch {
+		return false;
 	    }
 
 	    _list.Remove(last);

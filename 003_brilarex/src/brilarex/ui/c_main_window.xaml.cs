@@ -120,6 +120,10 @@ namespace brilarex.ui {
     public void on_create_device(c_state state) {
       if (_device == _app.states.device)
         return;
+      if (_device != null) {
+        _device.update_event -= on_device_state_update;
+        _device.update_key_event -= delegate_update_key;
+      }
       _device = _app.states.device;
       _device.update_event += on_device_state_update;
       _device.update_key_event += delegate_update_key;
@@ -241,10 +245,12 @@ namespace brilarex.ui {
 
     public bool page_change(i_page page) {
       if (!_page_controller.page_change(page)) {
-        if (_page_controller.page_present(page))
+        if (_page_controller.page_present(page)) {
           this.Dispatcher.BeginInvoke(new Action(
-              () => _page_controller.page_change(page)
+              () => page_change(page)
           ));
+          return true;
+        }
         else
           return false;
       }
@@ -269,7 +275,7 @@ namespace brilarex.ui {
       if (!_page_controller.page_change(page, param)) {
         if (_page_controller.page_present(page)) {
           this.Dispatcher.BeginInvoke(new Action(
-              () => _page_controller.page_change(page, param)
+              () => page_change(page, param)
           ));
           return true;
         }

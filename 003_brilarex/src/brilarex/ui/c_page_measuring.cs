@@ -404,7 +404,7 @@ namespace brilarex.ui
 			_progress_bar.Value = time_s;
 			if (_progress_bar.Maximum > 0)
 			{
-				_label_progress.Content = ((int)((100.0 + 0.5) * _progress_bar.Value / _progress_bar.Maximum)).ToString() + " %";
+				_label_progress.Content = ((int)(100.0 * _progress_bar.Value / _progress_bar.Maximum + 0.5)).ToString() + " %";
 			}
 			else
 				_label_progress.Content = "";

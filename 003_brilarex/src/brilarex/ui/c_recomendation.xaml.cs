@@ -306,6 +306,7 @@ namespace brilarex.ui {
 			mode_controller.mode_shop_company fac_item = organs[_index][fac];
 
 			_info_company.Visibility = Visibility.Visible;
+			_about_company._button_close.Click -= _button_about_close_Click;
 			_about_company._button_close.Click += _button_about_close_Click;
 
 			_about_company.image = fac_item.get_logo();

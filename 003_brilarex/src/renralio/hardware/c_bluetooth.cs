@@ -22,7 +22,7 @@ namespace renralio.hardware
         public static c_info[] enum_device_info()
         {
             List<c_info>                                    ret = new List<c_info>();
-            InTheHand.Net.Sockets.BluetoothClient           bc  = new InTheHand.Net.Sockets.BluetoothClient();
+            using InTheHand.Net.Sockets.BluetoothClient     bc  = new InTheHand.Net.Sockets.BluetoothClient();
             InTheHand.Net.Sockets.BluetoothDeviceInfo[]     lst = bc.DiscoverDevices();
             foreach (InTheHand.Net.Sockets.BluetoothDeviceInfo i in lst)
             {

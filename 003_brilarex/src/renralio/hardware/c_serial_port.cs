@@ -59,6 +59,7 @@ namespace renralio.hardware
                 alResult = alSearcher.Get();
                 } // using (ManagementObjectSearcher alSearcher = ...
                 
+            using (alResult)
             foreach (ManagementBaseObject V in alResult)
                 {
                 return  new c_info(
@@ -82,6 +83,7 @@ namespace renralio.hardware
                 alResult = alSearcher.Get();
                 }
 
+            using (alResult)
             foreach (ManagementBaseObject V in alResult)
                 {
                 alList.Add( new c_info(
