@@ -43,7 +43,7 @@ namespace renralio.localization
 		protected static string cv_xml_attribute_parent = "parent";
 
 		// =====================================================================================
-		protected readonly char[] cv_string_tream = { ' ', '\t', '\r', '\n' };
+		protected readonly char[] cv_string_trim = { ' ', '\t', '\r', '\n' };
 
 		// =====================================================================================
 		public c_culture()
@@ -97,9 +97,7 @@ namespace renralio.localization
 
 			if (string_element != null)
 			{
-				string element_name = string_element.Name;
-
-				if (element_name == "string")
+				if (string_element.Name == "string")
 				{
 					string uid = string_element.GetAttribute("uid");
 					string format = string_element.GetAttribute("format").ToLower();
@@ -107,7 +105,7 @@ namespace renralio.localization
 					if (format == null || format.Length == 0 || format == "trim")
 					{
 						if (!_localize.ContainsKey(uid))
-							_localize.Add(uid, string_element.InnerText.Trim(cv_string_tream));
+							_localize.Add(uid, string_element.InnerText.Trim(cv_string_trim));
 					}
 					else if (format == "full")
 					{

@@ -42,15 +42,15 @@ namespace renralio.localization
 		}
 
 		// =====================================================================================
-		public i_culture_info change_current_by_code( string name )
+		public i_culture_info change_current_by_code( string code )
 		{
 			_current = null;
 
-			if (_languages.TryGetValue(name, out _current))
+			if (_languages.TryGetValue(code, out _current))
 				return _current.info;
 			else
 			{
-				string[] parts = name.Split(cv_code_splitters
+				string[] parts = code.Split(cv_code_splitters
 					, StringSplitOptions.RemoveEmptyEntries);
 
 				if (parts.Length > 0 && _languages.TryGetValue(parts[0], out _current))
@@ -139,8 +139,8 @@ namespace renralio.localization
 		// =====================================================================================
 		protected static string cv_xml_element_name = "localization";
 		protected static string cv_xml_attribute_default = "default";
-		protected static string cv_xnl_element_file_list = "filelist";
-		protected static string cv_xnl_element_file = "file";
+		protected static string cv_xml_element_file_list = "filelist";
+		protected static string cv_xml_element_file = "file";
 		protected static string cv_xml_attribute_path = "path";
 
 		// =====================================================================================
@@ -177,22 +177,19 @@ namespace renralio.localization
 						{
 							file_list_element = child_node as XmlElement;
 
-							if (file_list_element != null && file_list_element.Name == cv_xnl_element_file_list)
+							if (file_list_element != null && file_list_element.Name == cv_xml_element_file_list)
 							{
 								foreach (XmlNode culture_node in file_list_element)
 								{
 									XmlElement culture_file_element = culture_node as XmlElement;
-									string culture_file;
 
 									if (culture_file_element != null
-										&& culture_file_element.Name == cv_xnl_element_file
+										&& culture_file_element.Name == cv_xml_element_file
 										)
 									{
-										culture_file = culture_file_element.GetAttribute(cv_xml_attribute_path);
-
 										try
 										{
-											add_resource(culture_file, assembly, confirmation);
+											add_resource(culture_file_element.GetAttribute(cv_xml_attribute_path), assembly, confirmation);
 										}
 										catch (Exception )
 										{
