@@ -25,7 +25,7 @@ namespace brilarex.ui
 
             public c_show_measure_param(int index, i_page ret)
             {
-                _preview = ret;
+                _previous = ret;
                 _return = ret;
                 _redirect = true;
                 _index = index;

@@ -12,7 +12,7 @@ namespace brilarex.ui
             public c_params(i_page_controller ctrl, i_page ret)
             {
                 _controller = ctrl;
-                _preview = ret;
+                _previous = ret;
                 _return = ret;
                 _redirect = true;
             }

@@ -21,7 +21,7 @@ namespace brilarex.ui
             public c_params(renralio.ui.i_page_controller ctrl, renralio.ui.i_page ret, string profile)
             {
                 _controller = ctrl;
-                _preview = ret;
+                _previous = ret;
                 _return = ret;
                 _redirect = true;
                 _profile = profile;

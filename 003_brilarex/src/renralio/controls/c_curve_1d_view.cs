@@ -96,7 +96,7 @@ namespace renralio.controls
         public void curves_update(IEnumerable<object> curves)
         {
             IEnumerator<object> _enumerator = curves.GetEnumerator();
-            object _indentifier;
+            object _identifier;
             c_curve _curve;
             int _idx = 0;
             Dictionary<object, c_curve> _listed = new Dictionary<object, c_curve>();
@@ -105,14 +105,14 @@ namespace renralio.controls
 
             while (_enumerator.MoveNext())
             {
-                _indentifier = _enumerator.Current;
-                _curves.TryGetValue(_indentifier, out _curve);
+                _identifier = _enumerator.Current;
+                _curves.TryGetValue(_identifier, out _curve);
                 if (_curve != null)
                 {
                     _curve.index = _idx;
                     _idx++;
                     _curves_arr.Add(_curve);
-                    _listed[_indentifier] = _curve;
+                    _listed[_identifier] = _curve;
                 }
             }
             _curves = _listed;

@@ -9,8 +9,7 @@ namespace renralio.hardware
         {
             try
             {
-                InTheHand.Net.BluetoothAddress              id      = InTheHand.Net.BluetoothAddress.Parse(identifier);
-                InTheHand.Net.Sockets.BluetoothDeviceInfo   info    = new InTheHand.Net.Sockets.BluetoothDeviceInfo(id);
+                InTheHand.Net.Sockets.BluetoothDeviceInfo   info    = new InTheHand.Net.Sockets.BluetoothDeviceInfo(InTheHand.Net.BluetoothAddress.Parse(identifier));
                 return new c_info(info.DeviceAddress.ToString(), info.DeviceName, info.Remembered);
             }
             catch
@@ -23,8 +22,7 @@ namespace renralio.hardware
         {
             List<c_info>                                    ret = new List<c_info>();
             using InTheHand.Net.Sockets.BluetoothClient     bc  = new InTheHand.Net.Sockets.BluetoothClient();
-            InTheHand.Net.Sockets.BluetoothDeviceInfo[]     lst = bc.DiscoverDevices();
-            foreach (InTheHand.Net.Sockets.BluetoothDeviceInfo i in lst)
+            foreach (InTheHand.Net.Sockets.BluetoothDeviceInfo i in bc.DiscoverDevices())
             {
                 ret.Add(new c_info(i.DeviceAddress.ToString(), i.DeviceName, i.Remembered));
             }
@@ -118,11 +116,11 @@ namespace renralio.hardware
             }
         }
 
-        public object this[string value]
+        public object this[string field]
         {
             get
             {
-                return _data[value];
+                return _data[field];
             }
         }
 

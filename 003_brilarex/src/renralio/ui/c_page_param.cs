@@ -11,7 +11,7 @@ namespace renralio.ui
     /// </summary>
     public class c_page_param : i_page_param {
 	protected	i_page_controller	_controller;
-	protected	i_page			_preview;
+	protected	i_page			_previous;
 	protected	i_page			_return;
 	protected	bool			_redirect;
 
@@ -44,12 +44,12 @@ namespace renralio.ui
 	/// <summary>
 	/// Параметры перехода: предыдущая страница.
 	/// </summary>
-	public i_page			page_preview {
+	public i_page			page_previous {
 	    get {
-		return _preview;
+		return _previous;
 	    }
 	    set {
-		_preview = value;
+		_previous = value;
 	    }
 	}
 	/// <summary>

@@ -24,7 +24,7 @@ namespace renralio.ui
 	{
 		bool is_redirect_enable { get; }
 		i_page_controller controller { get; }
-		i_page page_preview { get; }
+		i_page page_previous { get; }
 		i_page page_return { get; }
 	}
 

@@ -32,9 +32,9 @@ namespace renralio.controls
             [Description("Invisible")]
             invisible   = e_ruler_align.invisible,
             [Description("Top")]
-            left        = e_ruler_align.min,
+            top         = e_ruler_align.min,
             [Description("Bottom")]
-            right       = e_ruler_align.max,
+            bottom      = e_ruler_align.max,
             [Description("All")]
             all         = e_ruler_align.all
         }
@@ -239,46 +239,46 @@ namespace renralio.controls
 
         protected void draw_horz(DrawingContext dc, s_range_2d range)
         {
-            c_ruler la  = _rulers[(int)e_orient.horz];
-            c_ruler lo  = _rulers[(int)e_orient.vert];
+            c_ruler ruler  = _rulers[(int)e_orient.horz];
+            c_ruler cross_ruler  = _rulers[(int)e_orient.vert];
             s_range_1d  wnd = new s_range_1d();
             s_range_1d  min = new s_range_1d();
             s_range_1d  max = new s_range_1d();
-            double  gup, sgup;
-            double  main_width  = 0f;
-            double  number_width= la._number_pen.Thickness;
+            double  shift;
+            double  main_pos  = 0f;
+            double  number_width= ruler._number_pen.Thickness;
             wnd._min            = range._min._x;
             wnd._max            = range._max._x;
-            if ((lo._align & e_ruler_align.min) != 0)
+            if ((cross_ruler._align & e_ruler_align.min) != 0)
             {
-                wnd._min        = wnd._min + lo._size;
+                wnd._min        = wnd._min + cross_ruler._size;
                 wnd._max        = wnd._max - 1;
             }
-            if ((lo._align & e_ruler_align.max) != 0)
+            if ((cross_ruler._align & e_ruler_align.max) != 0)
             {
                 wnd._min        = wnd._min + 1;
-                wnd._max        = wnd._max - lo._size;
+                wnd._max        = wnd._max - cross_ruler._size;
             }
             double  wnd_width   = wnd._max - wnd._min;
-            if ((la._align & e_ruler_align.min) != 0)
+            if ((ruler._align & e_ruler_align.min) != 0)
             {
                 min._min        = range._min._y;
-                min._max        = range._min._y + la._size;
-                main_width      = min._max;
-                dc.DrawLine(la._main_pen, new Point(wnd._min, main_width), new Point(wnd._max, main_width));
+                min._max        = range._min._y + ruler._size;
+                main_pos      = min._max;
+                dc.DrawLine(ruler._main_pen, new Point(wnd._min, main_pos), new Point(wnd._max, main_pos));
             }
             else
                 min._max        = min._min = range._min._y;
-            if ((la._align & e_ruler_align.max) != 0)
+            if ((ruler._align & e_ruler_align.max) != 0)
             {
-                max._min        = range._max._y - la._size;
+                max._min        = range._max._y - ruler._size;
                 max._max        = range._max._y;
-                main_width      = max._min;
-                dc.DrawLine(la._main_pen, new Point(wnd._min, main_width), new Point(wnd._max, main_width));
+                main_pos      = max._min;
+                dc.DrawLine(ruler._main_pen, new Point(wnd._min, main_pos), new Point(wnd._max, main_pos));
             }
             else
                 max._max        = max._min = range._max._y;
-            int     count       = (int)((wnd._max - wnd._min) / (la._number_size + number_width * 3));
+            int     count       = (int)((wnd._max - wnd._min) / (ruler._number_size + number_width * 3));
             double  range_width = _range._max._x - _range._min._x;
             if (count > 0 && range_width > 0)
             {
@@ -298,62 +298,62 @@ namespace renralio.controls
                 string  format  = "F0";
                 if (order < 0)
                     format      = string.Format("F{0}", -order);
-                MatrixTransform     tr1 = new MatrixTransform(0,-1,1,0,0,0);
-                Typeface            tf1 = new Typeface(SystemFonts.MenuFontFamily, SystemFonts.MenuFontStyle, SystemFonts.MenuFontWeight, FontStretches.Normal);
-                double              start_gr,   stup;
+                MatrixTransform     rotate = new MatrixTransform(0,-1,1,0,0,0);
+                Typeface            typeface = new Typeface(SystemFonts.MenuFontFamily, SystemFonts.MenuFontStyle, SystemFonts.MenuFontWeight, FontStretches.Normal);
+                double              start_gr,   start_num;
                 start_gr            = wnd._min;
-                stup                = _range._min._x;
+                start_num                = _range._min._x;
                 if (cf_to_st > 0)
                 {
-                    gup             = cf_size - cf_to_st;
-                    start_gr        += gup;
-                    stup            += gup / coef;
+                    shift             = cf_size - cf_to_st;
+                    start_gr        += shift;
+                    start_num            += shift / coef;
                 }
                 else if (cf_to_st < 0)
                 {
-                    gup             = -cf_to_st;
-                    start_gr        += gup;
-                    stup            += gup / coef;
+                    shift             = -cf_to_st;
+                    start_gr        += shift;
+                    start_num            += shift / coef;
                 }
                 double  end         = start_gr;
                 double  pos_start   = start_gr;
-                double  val_start   = stup;
+                double  val_start   = start_num;
                 Point   source_top  = new Point();
                 Point   source_low  = new Point();
                 source_top.Y        = min._max;
                 source_low.Y        = max._min;
                 while (pos_start < wnd._max)
                 {
-                    source_top.X    = sgup = pos_start;
-                    source_low.X    = sgup;
-                    dc.DrawLine(la._grid_pen, source_top, source_low);
+                    source_top.X    = pos_start;
+                    source_low.X    = pos_start;
+                    dc.DrawLine(ruler._grid_pen, source_top, source_low);
                     pos_start       += cf_size;
                 }
                 double  number_start, number_end;
-                if ((la._align & e_ruler_align.min) != 0)
+                if ((ruler._align & e_ruler_align.min) != 0)
                 {
                     number_start    = min._max + 5;
                     number_end      = min._max - 5;
                     while (start_gr < wnd._max)
                     {
-                        dc.DrawLine(la._number_pen, new Point(start_gr, number_start), new Point(start_gr, number_end));
-                        FormattedText   text    = new FormattedText(stup.ToString(format), System.Globalization.CultureInfo.CurrentCulture, FlowDirection.LeftToRight, tf1, SystemFonts.MenuFontSize, la._number_brush);
-                        dc.PushTransform(tr1);
+                        dc.DrawLine(ruler._number_pen, new Point(start_gr, number_start), new Point(start_gr, number_end));
+                        FormattedText   text    = new FormattedText(start_num.ToString(format), System.Globalization.CultureInfo.CurrentCulture, FlowDirection.LeftToRight, typeface, SystemFonts.MenuFontSize, ruler._number_brush);
+                        dc.PushTransform(rotate);
                         dc.DrawText(text, new Point(-number_end, start_gr));
                         dc.Pop();
                         start_gr    += cf_size;
-                        stup        += size;
+                        start_num        += size;
                     }
                 }
-                if ((la._align & e_ruler_align.max) != 0)
+                if ((ruler._align & e_ruler_align.max) != 0)
                 {
                     number_start    = max._min - 5;
                     number_end      = max._min + 5;
                     while (end < wnd._max)
                     {
-                        dc.DrawLine(la._number_pen, new Point(end, number_start), new Point(end, number_end));
-                        FormattedText   text    = new FormattedText(val_start.ToString(format), System.Globalization.CultureInfo.CurrentCulture, FlowDirection.RightToLeft, tf1, SystemFonts.MenuFontSize, la._number_brush);
-                        dc.PushTransform(tr1);
+                        dc.DrawLine(ruler._number_pen, new Point(end, number_start), new Point(end, number_end));
+                        FormattedText   text    = new FormattedText(val_start.ToString(format), System.Globalization.CultureInfo.CurrentCulture, FlowDirection.RightToLeft, typeface, SystemFonts.MenuFontSize, ruler._number_brush);
+                        dc.PushTransform(rotate);
                         dc.DrawText(text, new Point(-number_end, end));
                         dc.Pop();
                         end         += cf_size;
@@ -365,46 +365,46 @@ namespace renralio.controls
 
         protected void draw_vert(DrawingContext dc, s_range_2d range)
         {
-            c_ruler     la          = _rulers[(int)e_orient.vert];
-            c_ruler     lo          = _rulers[(int)e_orient.horz];
+            c_ruler     ruler          = _rulers[(int)e_orient.vert];
+            c_ruler     cross_ruler          = _rulers[(int)e_orient.horz];
             s_range_1d  wnd = new s_range_1d();
             s_range_1d  min = new s_range_1d();
             s_range_1d  max = new s_range_1d();
-            double      pong, spong;
-            double      main_width  = 0;
-            double      number_width= la._number_pen.Thickness;
+            double      shift;
+            double      main_pos  = 0;
+            double      number_width= ruler._number_pen.Thickness;
             wnd._min                = range._min._y;
             wnd._max                = range._max._y;
-            if ((lo._align & e_ruler_align.min) != 0)
+            if ((cross_ruler._align & e_ruler_align.min) != 0)
             {
-                wnd._min            = wnd._min + lo._size;
+                wnd._min            = wnd._min + cross_ruler._size;
                 wnd._max            = wnd._max - 1;
             }
-            if ((lo._align & e_ruler_align.max) != 0)
+            if ((cross_ruler._align & e_ruler_align.max) != 0)
             {
                 wnd._min            = wnd._min + 1;
-                wnd._max            = wnd._max - lo._size;
+                wnd._max            = wnd._max - cross_ruler._size;
             }
             double      wnd_width   = wnd._max - wnd._min;
-            if ((la._align & e_ruler_align.min) != 0)
+            if ((ruler._align & e_ruler_align.min) != 0)
             {
                 min._min            = range._min._x;
-                min._max            = range._min._x + la._size;
-                main_width          = min._max;
-                dc.DrawLine(la._main_pen, new Point(main_width, wnd._min), new Point(main_width, wnd._max));
+                min._max            = range._min._x + ruler._size;
+                main_pos          = min._max;
+                dc.DrawLine(ruler._main_pen, new Point(main_pos, wnd._min), new Point(main_pos, wnd._max));
             }
             else
                 min._max            = min._min = range._min._x;
-            if ((la._align & e_ruler_align.max) != 0)
+            if ((ruler._align & e_ruler_align.max) != 0)
             {
-                max._min            = range._max._x - la._size;
+                max._min            = range._max._x - ruler._size;
                 max._max            = range._max._x;
-                main_width          = max._min;
-                dc.DrawLine(la._main_pen, new Point(main_width, wnd._min), new Point(main_width, wnd._max));
+                main_pos          = max._min;
+                dc.DrawLine(ruler._main_pen, new Point(main_pos, wnd._min), new Point(main_pos, wnd._max));
             }
             else
                 max._max            = max._min = range._max._x;
-            int     count               = (int)((wnd._max - wnd._min) / (la._number_size + number_width * 3));
+            int     count               = (int)((wnd._max - wnd._min) / (ruler._number_size + number_width * 3));
             double  range_width         = _range._max._y - _range._min._y;
             if (count > 0 && range_width > 0)
             {
@@ -424,57 +424,57 @@ namespace renralio.controls
                 string  format          = "F0";
                 if (order < 0)
                     format              = string.Format("F{0}", -order);
-                Typeface    tf1         = new Typeface(SystemFonts.MenuFontFamily, SystemFonts.MenuFontStyle, SystemFonts.MenuFontWeight, FontStretches.Normal);
+                Typeface    typeface         = new Typeface(SystemFonts.MenuFontFamily, SystemFonts.MenuFontStyle, SystemFonts.MenuFontWeight, FontStretches.Normal);
                 double      start_gr    , start_num;
                 start_gr                = wnd._max;
                 start_num               = _range._min._y;
                 if (cf_to_st > 0)
                 {
-                    pong                = -cf_size + cf_to_st;
-                    start_gr            += pong;
-                    start_num           -= pong / coef;
+                    shift                = -cf_size + cf_to_st;
+                    start_gr            += shift;
+                    start_num           -= shift / coef;
                 }
                 else if (cf_to_st < 0)
                 {
-                    pong                = cf_to_st;
-                    start_gr            += pong;
-                    start_num           -= pong / coef;
+                    shift                = cf_to_st;
+                    start_gr            += shift;
+                    start_num           -= shift / coef;
                 }
                 double      source_start= start_gr;
                 double      pos_start   = start_gr;
                 double      val_start   = start_num;
-                Point       source_wide = new Point();
-                Point       source_narrow = new Point();
-                source_wide.X           = min._max;
-                source_narrow.X         = max._min;
+                Point       source_left = new Point();
+                Point       source_right = new Point();
+                source_left.X           = min._max;
+                source_right.X         = max._min;
                 while (pos_start >= wnd._min)
                 {
-                    source_wide.Y       = source_narrow.Y = spong = pos_start;
-                    dc.DrawLine(la._grid_pen, source_wide, source_narrow);
+                    source_left.Y       = source_right.Y = pos_start;
+                    dc.DrawLine(ruler._grid_pen, source_left, source_right);
                     pos_start           -= cf_size;
                 }
                 double  number_start, number_end;
-                if ((la._align & e_ruler_align.min) != 0)
+                if ((ruler._align & e_ruler_align.min) != 0)
                 {
                     number_start        = min._max - 5;
                     number_end          = min._max + 5;
                     while (start_gr >= wnd._min)
                     {
-                        dc.DrawLine(la._number_pen, new Point(number_start, start_gr), new Point(number_end, start_gr));
-                        FormattedText   text = new FormattedText(start_num.ToString(format), System.Globalization.CultureInfo.CurrentCulture, FlowDirection.RightToLeft, tf1, SystemFonts.MenuFontSize, la._number_brush);
+                        dc.DrawLine(ruler._number_pen, new Point(number_start, start_gr), new Point(number_end, start_gr));
+                        FormattedText   text = new FormattedText(start_num.ToString(format), System.Globalization.CultureInfo.CurrentCulture, FlowDirection.RightToLeft, typeface, SystemFonts.MenuFontSize, ruler._number_brush);
                         dc.DrawText(text, new Point(number_start, start_gr));
                         start_gr        -= cf_size;
                         start_num       += size;
                     }
                 }
-                if ((la._align & e_ruler_align.max) != 0)
+                if ((ruler._align & e_ruler_align.max) != 0)
                 {
                     number_start    = max._min - 5;
                     number_end      = max._min + 5;
                     while (source_start >= wnd._min)
                     {
-                        dc.DrawLine(la._number_pen, new Point(number_start, source_start), new Point(number_end, source_start));
-                        FormattedText   text = new FormattedText(val_start.ToString(format), System.Globalization.CultureInfo.CurrentCulture, FlowDirection.LeftToRight, tf1, SystemFonts.MenuFontSize, la._number_brush);
+                        dc.DrawLine(ruler._number_pen, new Point(number_start, source_start), new Point(number_end, source_start));
+                        FormattedText   text = new FormattedText(val_start.ToString(format), System.Globalization.CultureInfo.CurrentCulture, FlowDirection.LeftToRight, typeface, SystemFonts.MenuFontSize, ruler._number_brush);
                         dc.DrawText(text, new Point(number_end, source_start));
                         source_start    -= cf_size;
                         val_start       += size;
