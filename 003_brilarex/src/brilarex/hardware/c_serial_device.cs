@@ -323,7 +323,7 @@ namespace brilarex.hardware
 
 		static void send(SerialPort port, a_device.e_command command, bool key, ushort points, ushort period)
 		{
-			port.Write(new byte[] { (byte)command, (byte)(key ? 1 : 0), (byte)points, (byte)(points >> 8), (byte)period, (byte)(period >> 8) }, 0, 6);
+			port.Write(new byte[] { (byte)command, (byte)(key ? 1 : 0), (byte)points, (byte)(points >> 8), (byte)period, (byte)(period >> 8) }, 0, program.last.c_pribor.lengthHeader);
 		}
 
 		static void read(SerialPort port, byte[] buffer)

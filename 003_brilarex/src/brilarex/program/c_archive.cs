@@ -55,7 +55,7 @@ namespace brilarex.program
 		{
 			if (!_items.Remove(item))
 				return false;
-			for (int i = 0; i < 3; i++)
+			for (int i = 0; i < software.c_constants.cv_number_cicle; i++)
 				try { File.Delete(c_measure.makename(filename_prefix, suffix, i)); } catch { }
 			return true;
 		}

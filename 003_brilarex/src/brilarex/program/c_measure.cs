@@ -42,7 +42,7 @@ namespace brilarex.program
 
         public void write(string filename, string suffix)
         {
-            for (int m = 0, i = 0; i < 3; i++)
+            for (int m = 0, i = 0; i < c_constants.cv_number_cicle; i++)
             {
                 TextWriter file = null;
                 try
@@ -53,7 +53,7 @@ namespace brilarex.program
                     file.WriteLine("Period:1526 mks");
                     file.WriteLine("Points:65536");
                     file.WriteLine("DATA:");
-                    for (int j = 0; j < 4; j++, m++) file.Write(_datas[m].ToString());
+                    for (int j = 0; j < c_constants.cv_number_measure; j++, m++) file.Write(_datas[m].ToString());
                 }
                 catch
                 {
@@ -117,14 +117,14 @@ namespace brilarex.program
                 f_meanings[idx][1] = getArrayFromSGByColumn(s_matrix, 7);
                 f_meanings[idx][2] = getArrayFromSGByColumn(s_matrix, 0);
                 f_meanings[idx][3] = getArrayFromSGByColumn(s_matrix, 5);
-                c_sys _sys = core.sys;
+                c_sys sys = core.sys;
                 for (int i = 0; i < f_meanings[0][0].Length; i++)
                 {
                     f_meanings[idx][0][i] = _GetInStr(f_meanings[idx][0][i]); 
                     double cf = int.Parse(f_meanings[idx][3][i]);
-                    c_color_fennevan_2 _Color0 = c_sys.GetColor2ByCoeff(cf);
-                    int code0 = c_sys.GetCode2ByColor(_Color0);
-                    f_meanings[idx][3][i] = _sys.FixInt(code0).ToString();
+                    c_color_fennevan_2 color = c_sys.GetColor2ByCoeff(cf);
+                    int code0 = c_sys.GetCode2ByColor(color);
+                    f_meanings[idx][3][i] = sys.FixInt(code0).ToString();
                 }
                 #endregion
             }

@@ -27,8 +27,7 @@ partial class c_profile
          _send_to.Clear();
          foreach (var s in list)
          {
-            var email = s;
-            _send_to.Add(new c_email(email));
+            _send_to.Add(new c_email(s));
          }
          result = true;
       }
@@ -40,8 +39,7 @@ partial class c_profile
                _send_to.Clear();
                foreach (var s in list)
                {
-                  var email = s;
-                  _send_to.Add(new c_email(email));
+                  _send_to.Add(new c_email(s));
                }
                result = true;
                break;

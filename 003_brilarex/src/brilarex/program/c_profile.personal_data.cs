@@ -67,8 +67,7 @@ partial class c_profile
 	   {
 	      try
 	      {
-	         var email = xx.Trim();
-	         result.Add(new c_email(email));
+	         result.Add(new c_email(xx.Trim()));
 	      }
 	      catch { }
 	   }

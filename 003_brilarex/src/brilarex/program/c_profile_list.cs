@@ -211,16 +211,16 @@ namespace brilarex.program
 	/// <param name="distr">Драйвер.</param>
 	/// <param name="pass">Пароль.</param>
 	/// <param name="mail">Электронная почта.</param>
-	/// <param name="data">Дата рождения.</param>
+	/// <param name="birthday">Дата рождения.</param>
 	/// <param name="sex">Пол.</param>
 	/// <param name="list">Сполнительные данные по правам доступа.</param>
 	public bool add(string name, string distr,
 		    string pass, renralio.service.c_email mail,
-		    DateTime data, brilarex.software.e_human_sex sex, string[] list) {
+		    DateTime birthday, brilarex.software.e_human_sex sex, string[] list) {
 	    if (_list.ContainsKey(name))
 		return false;
 	    else {
-		_list.Add(name, new c_profile(name, distr, pass, mail, data, sex, list));
+		_list.Add(name, new c_profile(name, distr, pass, mail, birthday, sex, list));
 		_update = true;
 		return true;
 	    }
@@ -244,17 +244,17 @@ namespace brilarex.program
 	/// <summary>
 	/// Переименование записи о пользователе.
 	/// </summary>
-	/// <param name="last">Текущее имя пользователя.</param>
+	/// <param name="old_name">Текущее имя пользователя.</param>
 	/// <param name="profile">Пользовательский профиль.</param>
-	public bool rename(string last, c_profile profile) {
+	public bool rename(string old_name, c_profile profile) {
 	    try {
-		if (_list[last] != profile)
+		if (_list[old_name] != profile)
 		    return false;
 	    } catch {
 		return false;
 	    }
 
-	    _list.Remove(last);
+	    _list.Remove(old_name);
 	    _list.Add(profile.name, profile);
 	    _update = true;
 	    

@@ -7,7 +7,7 @@ namespace brilarex.software
 		public const int cv_number_measure = 4;
 		public const int cv_number_measure_point = 65536;
 		// период точки, 0,1 мкс (152,6 мкс)
-		public const ushort cv_frequence_point = 1526;
+		public const ushort cv_period_point = 1526;
 		// замер: прибор меряет 65536 * 152,6 мкс = 10,0007 с; окно короче на 0,5 с (запас на таймер 10 мс и занятый поток окна),
 		// чтобы данные, даже последнего замера, пришли после окна, в паузе после него
 		public const double cv_time_measure_s = 9.5;

@@ -9,7 +9,7 @@ using System.Numerics;
 
 namespace brilarex.software {
 //-------------------------------------------------------------------------------------------------
-public class с_nosology {
+public class c_nosology {
   protected static readonly double[] cv_frequency_kidney          = new double[]{43,53,54,54.25,54.5,63,86};
   protected static readonly double[] cv_frequency_kidney_risk1    = new double[]{2.8,3.3,3.5,8.1};
   protected static readonly double[] cv_frequency_kidney_risk2    = new double[]{2.8,3.3,3.5,8.1,9.2};
@@ -92,575 +92,575 @@ public class с_nosology {
     new double[]{13,32.5,35,37.5,62.5,67.5};
   protected static readonly double[] cv_frequency_dontuse9        = new double[]{3.5,5.8};
   protected static readonly double[] cv_frequency_dontuse10       = new double[]{1.2,3.5,5.8,9.6};
-  public static readonly с_nosology cv_none = 
-    new с_nosology("none",
+  public static readonly c_nosology cv_none = 
+    new c_nosology("none",
                    null,
                    "none",
                    "Нет",
                    e_human_sex.none,
                    -1,-1,
                    null);
-  public static readonly с_nosology cv_immunity = 
-    new с_nosology("imvunity",
+  public static readonly c_nosology cv_immunity = 
+    new c_nosology("imvunity",
                    null,
                    "immunity",
                    "Иммунная система",
                    e_human_sex.any,
                    0,int.MaxValue,
                    cv_frequency_immunity);
-  public static readonly с_nosology cv_immunity_risk1 =
-    new с_nosology("imvunity_risk1",
+  public static readonly c_nosology cv_immunity_risk1 =
+    new c_nosology("imvunity_risk1",
                    cv_immunity,
                    "immunity",
                    "Иммунная система, риск 1",
                    e_human_sex.any,
                    0,int.MaxValue,
                    cv_frequency_immunity_risk1);
-  public static readonly с_nosology cv_immunity_risk2 =
-    new с_nosology("imvunity_risk2",
+  public static readonly c_nosology cv_immunity_risk2 =
+    new c_nosology("imvunity_risk2",
                    cv_immunity,
                    "immunity",
                    "Иммунная система, риск 2",
                    e_human_sex.any,
                    9,int.MaxValue,
                    cv_frequency_immunity_risk2);
-  public static readonly с_nosology cv_cardiosystem =
-    new с_nosology("cardiosystem",
+  public static readonly c_nosology cv_cardiosystem =
+    new c_nosology("cardiosystem",
                    null,
                    "cardiosystem",
                    "Сердечно-сосудистая система",
                    e_human_sex.any,
                     0,int.MaxValue,
                     cv_frequency_cardiosystem);
-  public static readonly с_nosology cv_cardiosystem_risk1  =
-    new с_nosology("cardiosystem_risk1",
+  public static readonly c_nosology cv_cardiosystem_risk1  =
+    new c_nosology("cardiosystem_risk1",
                    cv_cardiosystem,
                    "cardiosystem",
                    "Сердечно-сосудистая система, риск 1",
                    e_human_sex.any,
                    12,int.MaxValue,
                    cv_frequency_cardiosystem_risk1);
-  public static readonly с_nosology cv_cardiosystem_risk2  =
-    new с_nosology("cardiosystem_risk2",
+  public static readonly c_nosology cv_cardiosystem_risk2  =
+    new c_nosology("cardiosystem_risk2",
                    cv_cardiosystem,
                    "cardiosystem",
                    "Сердечно-сосудистая система, риск 2",
                    e_human_sex.any,
                    10,int.MaxValue,
                    cv_frequency_cardiosystem_risk2);
-  public static readonly с_nosology cv_cardiosystem_risk3 =
-    new с_nosology("cardiosystem_risk3",
+  public static readonly c_nosology cv_cardiosystem_risk3 =
+    new c_nosology("cardiosystem_risk3",
                    cv_cardiosystem,
                    "cardiosystem",
                    "Сердечно-сосудистая система, риск 3",
                    e_human_sex.any,
                    3,int.MaxValue,
                    cv_frequency_cardiosystem_risk3);
-  public static readonly с_nosology cv_cardiosystem_risk4 =
-    new с_nosology("cardiosystem_risk4",
+  public static readonly c_nosology cv_cardiosystem_risk4 =
+    new c_nosology("cardiosystem_risk4",
                    cv_cardiosystem,
                    "cardiosystem",
                    "Сердечно-сосудистая система, риск 4",
                    e_human_sex.any,
                    35,int.MaxValue,
                    cv_frequency_cardiosystem_risk4);
-  public static readonly с_nosology cv_cardiosystem_risk5 =
-    new с_nosology("cardiosystem_risk5",
+  public static readonly c_nosology cv_cardiosystem_risk5 =
+    new c_nosology("cardiosystem_risk5",
                    cv_cardiosystem,
                    "cardiosystem",
                    "Сердечно-сосудистая система, риск 5",
                    e_human_sex.any,
                    50,int.MaxValue,
                    cv_frequency_cardiosystem_risk5);
-  public static readonly с_nosology cv_cardiosystem_risk6 =
-    new с_nosology("cardiosystem_risk6",
+  public static readonly c_nosology cv_cardiosystem_risk6 =
+    new c_nosology("cardiosystem_risk6",
                    cv_cardiosystem,
                    "cardiosystem",
                    "Сердечно-сосудистая система, риск 6",
                    e_human_sex.any,
                    20,int.MaxValue,
                    cv_frequency_cardiosystem_risk6);
-  public static readonly с_nosology cv_spineneck = 
-    new с_nosology("spineneck",
+  public static readonly c_nosology cv_spineneck = 
+    new c_nosology("spineneck",
                    null,
                    "spineneck",
                    "Позвоночник: шейный отдел",
                    e_human_sex.any,
                    0,int.MaxValue,
                    cv_frequency_spineneck);
-  public static readonly с_nosology cv_spineneck_risk1 = 
-    new с_nosology("spineneck_risk1",
+  public static readonly c_nosology cv_spineneck_risk1 = 
+    new c_nosology("spineneck_risk1",
                    cv_spineneck,
                    "spineneck",
                    "Позвоночник: шейный отдел, риск 1",
                    e_human_sex.any,
                    19,int.MaxValue,
                    cv_frequency_spineneck_risk1);
-  public static readonly с_nosology cv_spineneck_risk2 = 
-    new с_nosology("spineneck_risk2",
+  public static readonly c_nosology cv_spineneck_risk2 = 
+    new c_nosology("spineneck_risk2",
                    cv_spineneck,
                    "spineneck",
                    "Позвоночник: шейный отдел, риск 2",
                    e_human_sex.any,
                    30,int.MaxValue,
                    cv_frequency_spineneck_risk2);
-  public static readonly с_nosology cv_spinechest = 
-    new с_nosology("spinechest",
+  public static readonly c_nosology cv_spinechest = 
+    new c_nosology("spinechest",
                    null,
                    "spinechest",
                    "Позвоночник: грудной отдел",
                    e_human_sex.any,
                    0,int.MaxValue,
                    cv_frequency_spinechest);
-  public static readonly с_nosology cv_spinechest_risk1 = 
-    new с_nosology("spinechest_risk1",
+  public static readonly c_nosology cv_spinechest_risk1 = 
+    new c_nosology("spinechest_risk1",
                    cv_spinechest,
                    "spinechest",
                    "Позвоночник: грудной отдел, риск 1",
                    e_human_sex.any,
                    30,int.MaxValue,
                    cv_frequency_spinechest_risk1);
-  public static readonly с_nosology cv_spinechest_risk2 = 
-    new с_nosology("spinechest_risk2",
+  public static readonly c_nosology cv_spinechest_risk2 = 
+    new c_nosology("spinechest_risk2",
                    cv_spinechest,
                    "spinechest",
                    "Позвоночник: грудной отдел, риск 2",
                    e_human_sex.any,
                    25,int.MaxValue,
                    cv_frequency_spinechest_risk2);
-  public static readonly с_nosology cv_spinechest_risk3 = 
-    new с_nosology("spinechest_risk3",
+  public static readonly c_nosology cv_spinechest_risk3 = 
+    new c_nosology("spinechest_risk3",
                    cv_spinechest,
                    "spinechest",
                    "Позвоночник: грудной отдел, риск 3",
                    e_human_sex.any,
                    10,int.MaxValue,
                    cv_frequency_spinechest_risk3);
-  public static readonly с_nosology cv_spineback = 
-    new с_nosology("spineback",
+  public static readonly c_nosology cv_spineback = 
+    new c_nosology("spineback",
                    null,
                    "spineback",
                    "Позвоночник: пояснично-крестцовый отдел",
                    e_human_sex.any,
                    0,int.MaxValue,
                    cv_frequency_spineback);
-  public static readonly с_nosology cv_spineback_risk1 = 
-    new с_nosology("spineback_risk1",
+  public static readonly c_nosology cv_spineback_risk1 = 
+    new c_nosology("spineback_risk1",
                    cv_spineback,
                    "spineback",
                    "Позвоночник: пояснично-крестцовый отдел, риск 1",
                    e_human_sex.any,
                    19,int.MaxValue,
                    cv_frequency_spineback_risk1);
-  public static readonly с_nosology cv_spineback_risk2 = 
-    new с_nosology("spineback_risk2",
+  public static readonly c_nosology cv_spineback_risk2 = 
+    new c_nosology("spineback_risk2",
                    cv_spineback,
                    "spineback",
                    "Позвоночник: пояснично-крестцовый отдел, риск 2",
                    e_human_sex.any,
                    30,int.MaxValue,
                    cv_frequency_spineback_risk2);
-  public static readonly с_nosology cv_spineback_risk3 = 
-    new с_nosology("spineback_risk3",
+  public static readonly c_nosology cv_spineback_risk3 = 
+    new c_nosology("spineback_risk3",
                    cv_spineback,
                    "spineback",
                    "Позвоночник: пояснично-крестцовый отдел, риск 3",
                    e_human_sex.any,
                    25,int.MaxValue,
                    cv_frequency_spineback_risk3);
-  public static readonly с_nosology cv_spineback_risk4 = 
-    new с_nosology("spineback_risk4",
+  public static readonly c_nosology cv_spineback_risk4 = 
+    new c_nosology("spineback_risk4",
                    cv_spineback,
                    "spineback",
                    "Позвоночник: пояснично-крестцовый отдел, риск 4",
                    e_human_sex.any,
                    10,int.MaxValue,
                    cv_frequency_spineback_risk4);
-public static readonly с_nosology cv_spineback_risk5 = 
-    new с_nosology("spineback_risk5",
+public static readonly c_nosology cv_spineback_risk5 = 
+    new c_nosology("spineback_risk5",
                    cv_spineback,
                    "spineback",
                    "Позвоночник: пояснично-крестцовый отдел, риск 5",
                    e_human_sex.any,
                    19,int.MaxValue,
                    cv_frequency_spineback_risk5);
-  public static readonly с_nosology cv_bronchi = 
-    new с_nosology("bronchi",
+  public static readonly c_nosology cv_bronchi = 
+    new c_nosology("bronchi",
                    null,
                    "bronchi",
                    "Бронхи",
                    e_human_sex.any,
                    0,int.MaxValue,
                    cv_frequency_bronchi);
-  public static readonly с_nosology cv_bronchi_risk1 = 
-    new с_nosology("bronchi_risk1",
+  public static readonly c_nosology cv_bronchi_risk1 = 
+    new c_nosology("bronchi_risk1",
                    cv_bronchi,
                    "bronchi",
                    "Бронхи, риск 1",
                    e_human_sex.any,
                    3,int.MaxValue,
                    cv_frequency_bronchi_risk1);
-  public static readonly с_nosology cv_bronchi_risk2 = 
-    new с_nosology("bronchi_risk2",
+  public static readonly c_nosology cv_bronchi_risk2 = 
+    new c_nosology("bronchi_risk2",
                    cv_bronchi,
                    "bronchi",
                    "Бронхи, риск 2",
                    e_human_sex.any,
                    2,int.MaxValue,
                    cv_frequency_bronchi_risk2);
-  public static readonly с_nosology cv_lungs = 
-    new с_nosology("lungs",
+  public static readonly c_nosology cv_lungs = 
+    new c_nosology("lungs",
                    null,
                    "lungs",
                    "Легкие",
                    e_human_sex.any,
                    0,int.MaxValue,
                    cv_frequency_lungs);
-  public static readonly с_nosology cv_lungs_risk1 = 
-    new с_nosology("lungs_risk1",
+  public static readonly c_nosology cv_lungs_risk1 = 
+    new c_nosology("lungs_risk1",
                    cv_lungs,
                    "lungs",
                    "Легкие, риск 1",
                    e_human_sex.any,
                    0,int.MaxValue,
                    cv_frequency_lungs_risk1);
-  public static readonly с_nosology cv_liver = 
-    new с_nosology("liver",
+  public static readonly c_nosology cv_liver = 
+    new c_nosology("liver",
                    null,
                    "liver",
                    "Печень",
                    e_human_sex.any,
                    0,int.MaxValue,
                    cv_frequency_liver);
-  public static readonly с_nosology cv_liver_risk1 = 
-    new с_nosology("liver_risk1",
+  public static readonly c_nosology cv_liver_risk1 = 
+    new c_nosology("liver_risk1",
                    cv_liver,
                    "liver",
                    "Печень, риск 1",
                    e_human_sex.any,
                    0,int.MaxValue,
                    cv_frequency_liver_risk1);
-  public static readonly с_nosology cv_liver_risk2 = 
-    new с_nosology("liver_risk2",
+  public static readonly c_nosology cv_liver_risk2 = 
+    new c_nosology("liver_risk2",
                    cv_liver,
                    "liver",
                    "Печень, риск 2",
                    e_human_sex.any,
                    12,int.MaxValue,
                    cv_frequency_liver_risk2);
-  public static readonly с_nosology cv_liver_risk3 = 
-    new с_nosology("liver_risk3",
+  public static readonly c_nosology cv_liver_risk3 = 
+    new c_nosology("liver_risk3",
                    cv_liver,
                    "liver",
                    "Печень, риск 3",
                    e_human_sex.any,
                    0,int.MaxValue,
                    cv_frequency_liver_risk3);
-  public static readonly с_nosology cv_stomach = 
-    new с_nosology("stomach",
+  public static readonly c_nosology cv_stomach = 
+    new c_nosology("stomach",
                    null,
                    "stomach",
                    "Желудок",
                    e_human_sex.any,
                    0,int.MaxValue,
                    cv_frequency_stomach);
-  public static readonly с_nosology cv_stomach_risk1 = 
-    new с_nosology("stomach_risk1",
+  public static readonly c_nosology cv_stomach_risk1 = 
+    new c_nosology("stomach_risk1",
                    cv_stomach,
                    "stomach",
                    "Желудок, риск 1",
                    e_human_sex.any,
                    14,int.MaxValue,
                    cv_frequency_stomach_risk1);
-  public static readonly с_nosology cv_colon = 
-    new с_nosology("colon",
+  public static readonly c_nosology cv_colon = 
+    new c_nosology("colon",
                    null,
                    "colon",
                    "Толстый кишечник",
                    e_human_sex.any,
                    0,int.MaxValue,
                    cv_frequency_colon);
-  public static readonly с_nosology cv_colon_risk1 = 
-    new с_nosology("colon_risk1",
+  public static readonly c_nosology cv_colon_risk1 = 
+    new c_nosology("colon_risk1",
                    cv_colon,
                    "colon",
                    "Толстый кишечник, риск 1",
                    e_human_sex.any,
                    0,int.MaxValue,
                    cv_frequency_colon_risk1);
-  public static readonly с_nosology cv_colon_risk2 = 
-    new с_nosology("colon_risk2",
+  public static readonly c_nosology cv_colon_risk2 = 
+    new c_nosology("colon_risk2",
                    cv_colon,
                    "colon",
                    "Толстый кишечник, риск 2",
                    e_human_sex.any,
                    3,int.MaxValue,
                    cv_frequency_colon_risk2);
-  public static readonly с_nosology cv_colon_risk3 = 
-    new с_nosology("colon_risk3",
+  public static readonly c_nosology cv_colon_risk3 = 
+    new c_nosology("colon_risk3",
                    cv_colon,
                    "colon",
                    "Толстый кишечник, риск 3",
                    e_human_sex.any,
                    4,int.MaxValue,
                    cv_frequency_colon_risk3);
-  public static readonly с_nosology cv_pancreas = 
-    new с_nosology("pancreas",
+  public static readonly c_nosology cv_pancreas = 
+    new c_nosology("pancreas",
                    null,
                    "pancreas",
                    "Поджелудочная железа",
                    e_human_sex.any,
                    0,int.MaxValue,
                    cv_frequency_pancreas);
-  public static readonly с_nosology cv_pancreas_risk1 =
-    new с_nosology("pancreas_risk1",
+  public static readonly c_nosology cv_pancreas_risk1 =
+    new c_nosology("pancreas_risk1",
                    cv_pancreas,
                    "pancreas",
                    "Поджелудочная железа, риск 1",
                    e_human_sex.any,
                    4,int.MaxValue,
                    cv_frequency_pancreas_risk1);
-  public static readonly с_nosology cv_pancreas_risk2 = 
-    new с_nosology("pancreas_risk2",
+  public static readonly c_nosology cv_pancreas_risk2 = 
+    new c_nosology("pancreas_risk2",
                    cv_pancreas,
                    "pancreas",
                    "Поджелудочная железа, риск 2",
                    e_human_sex.any,
                    5,int.MaxValue,
                    cv_frequency_pancreas_risk2);
-  public static readonly с_nosology cv_pancreas_risk3 = 
-    new с_nosology("pancreas_risk3",
+  public static readonly c_nosology cv_pancreas_risk3 = 
+    new c_nosology("pancreas_risk3",
                    cv_pancreas,
                    "pancreas",
                    "Поджелудочная железа, риск 3",
                    e_human_sex.any,
                    30,int.MaxValue,
                    cv_frequency_pancreas_risk3);
-  public static readonly с_nosology cv_thyroid = 
-    new с_nosology("thyroid",
+  public static readonly c_nosology cv_thyroid = 
+    new c_nosology("thyroid",
                    null,
                    "thyroid",
                    "Щитовидная железа",
                    e_human_sex.any,
                    0,int.MaxValue,
                    cv_frequency_thyroid);
-  public static readonly с_nosology cv_thyroid_risk1 =
-    new с_nosology("thyroid_risk1",
+  public static readonly c_nosology cv_thyroid_risk1 =
+    new c_nosology("thyroid_risk1",
                    cv_thyroid,
                    "thyroid",
                    "Щитовидная железа, риск 1",
                    e_human_sex.any,
                    12,int.MaxValue,
                    cv_frequency_thyroid_risk1);
-  public static readonly с_nosology cv_thyroid_risk2 =
-    new с_nosology("thyroid_risk2",
+  public static readonly c_nosology cv_thyroid_risk2 =
+    new c_nosology("thyroid_risk2",
                    cv_thyroid,
                    "thyroid",
                    "Щитовидная железа, риск 2",
                    e_human_sex.any,
                    5,int.MaxValue,
                    cv_frequency_thyroid_risk2);
-  public static readonly с_nosology cv_adrenal = 
-    new с_nosology("adrenal",
+  public static readonly c_nosology cv_adrenal = 
+    new c_nosology("adrenal",
                    null,
                    "adrenal",
                    "Надпочечник",
                    e_human_sex.any,
                    0,int.MaxValue,
                    cv_frequency_adrenal);
-  public static readonly с_nosology cv_adrenal_risk1 =
-    new с_nosology("adrenal_risk1",
+  public static readonly c_nosology cv_adrenal_risk1 =
+    new c_nosology("adrenal_risk1",
                    cv_adrenal,
                    "adrenal",
                    "Надпочечник, риск 1",
                    e_human_sex.any,
                    0,int.MaxValue,
                    cv_frequency_adrenal_risk1);
-  public static readonly с_nosology cv_kidney = 
-    new с_nosology("kidney",
+  public static readonly c_nosology cv_kidney = 
+    new c_nosology("kidney",
                    null,
                    "kidney",
                    "Почки",
                    e_human_sex.any,
                    0,int.MaxValue,
                    cv_frequency_kidney);
-  public static readonly с_nosology cv_kidney_risk1 = 
-    new с_nosology("kidney_risk1",
+  public static readonly c_nosology cv_kidney_risk1 = 
+    new c_nosology("kidney_risk1",
                    cv_kidney,
                    "kidney",
                    "Почки, риск 1",
                    e_human_sex.any,
                    5,int.MaxValue,
                    cv_frequency_kidney_risk1);
-  public static readonly с_nosology cv_kidney_risk2 = 
-    new с_nosology("kidney_risk2",
+  public static readonly c_nosology cv_kidney_risk2 = 
+    new c_nosology("kidney_risk2",
                    cv_kidney,
                    "kidney",
                    "Почки, риск 2",
                    e_human_sex.any,
                    0,int.MaxValue,
                    cv_frequency_kidney_risk2);
-  public static readonly с_nosology cv_kidney_risk3 = 
-    new с_nosology("kidney_risk3",
+  public static readonly c_nosology cv_kidney_risk3 = 
+    new c_nosology("kidney_risk3",
                    cv_kidney,
                    "kidney",
                    "Почки, риск 3",
                    e_human_sex.any,
                    18,int.MaxValue,
                    cv_frequency_kidney_risk3);
-  public static readonly с_nosology cv_bladder = 
-    new с_nosology("bladder",
+  public static readonly c_nosology cv_bladder = 
+    new c_nosology("bladder",
                    null,
                    "bladder",
                    "Мочевой пузырь",
                    e_human_sex.any,
                    0,int.MaxValue,
                    cv_frequency_bladder);
-  public static readonly с_nosology cv_bladder_risk1 = 
-    new с_nosology("bladder_risk1",
+  public static readonly c_nosology cv_bladder_risk1 = 
+    new c_nosology("bladder_risk1",
                    cv_bladder,
                    "bladder",
                    "Мочевой пузырь, риск 1",
                    e_human_sex.any,
                    1,int.MaxValue,
                    cv_frequency_bladder_risk1);
-  public static readonly с_nosology cv_bladder_risk2 = 
-    new с_nosology("bladder_risk2",
+  public static readonly c_nosology cv_bladder_risk2 = 
+    new c_nosology("bladder_risk2",
                    cv_bladder,
                    "bladder",
                    "Мочевой пузырь, риск 2",
                    e_human_sex.any,
                    3,int.MaxValue,
                    cv_frequency_bladder_risk2);
-  public static readonly с_nosology cv_prostate = 
-    new с_nosology("prostate",
+  public static readonly c_nosology cv_prostate = 
+    new c_nosology("prostate",
                    null,
                    "prostate",
                    "Простата",
                    e_human_sex.man,
                    0,int.MaxValue,
                    cv_frequency_prostate);
-  public static readonly с_nosology cv_prostate_risk1 = 
-    new с_nosology("prostate_risk1",
+  public static readonly c_nosology cv_prostate_risk1 = 
+    new c_nosology("prostate_risk1",
                    cv_prostate,
                    "prostate",
                    "Простата, риск 1",
                    e_human_sex.man,
                    19,int.MaxValue,
                    cv_frequency_prostate_risk1);
-  public static readonly с_nosology cv_prostate_risk2 = 
-    new с_nosology("prostate_risk2",
+  public static readonly c_nosology cv_prostate_risk2 = 
+    new c_nosology("prostate_risk2",
                    cv_prostate,
                    "prostate",
                    "Простата, риск 2",
                    e_human_sex.man,
                    25,int.MaxValue,
                    cv_frequency_prostate_risk2);
-  public static readonly с_nosology cv_womb = 
-    new с_nosology("womb",
+  public static readonly c_nosology cv_womb = 
+    new c_nosology("womb",
                    null,
                    "womb",
                    "Матка",
                    e_human_sex.woman,
                    0,int.MaxValue,
                    cv_frequency_womb);
-  public static readonly с_nosology cv_womb_risk1 = 
-    new с_nosology("womb_risk1",
+  public static readonly c_nosology cv_womb_risk1 = 
+    new c_nosology("womb_risk1",
                    cv_womb,
                    "womb",
                    "Матка, риск 1",
                    e_human_sex.woman,
                    14,int.MaxValue,
                    cv_frequency_womb_risk1);
-  public static readonly с_nosology cv_womb_risk2 = 
-    new с_nosology("womb_risk2",
+  public static readonly c_nosology cv_womb_risk2 = 
+    new c_nosology("womb_risk2",
                    cv_womb,
                    "womb",
                    "Матка, риск 2",
                    e_human_sex.woman,
                    14,int.MaxValue,
                    cv_frequency_womb_risk2);
-  public static readonly с_nosology cv_womb_risk3 = 
-    new с_nosology("womb_risk3",
+  public static readonly c_nosology cv_womb_risk3 = 
+    new c_nosology("womb_risk3",
                    cv_womb,
                    "womb",
                    "Матка, риск 3",
                    e_human_sex.woman,
                    19,int.MaxValue,
                    cv_frequency_womb_risk3);
-  public static readonly с_nosology cv_womb_risk4 = 
-    new с_nosology("womb_risk4",
+  public static readonly c_nosology cv_womb_risk4 = 
+    new c_nosology("womb_risk4",
                    cv_womb,
                    "womb",
                    "Матка, риск 4",
                    e_human_sex.woman,
                    19,int.MaxValue,
                    cv_frequency_womb_risk4);
-  public static readonly с_nosology cv_womb_risk5 = 
-    new с_nosology("womb_risk5",
+  public static readonly c_nosology cv_womb_risk5 = 
+    new c_nosology("womb_risk5",
                    cv_womb,
                    "womb",
                    "Матка, риск 5",
                    e_human_sex.woman,
                    13,int.MaxValue,
                    cv_frequency_womb_risk5);
-  public static readonly с_nosology cv_tubes = 
-    new с_nosology("tubes",
+  public static readonly c_nosology cv_tubes = 
+    new c_nosology("tubes",
                    null,
                    "tubes",
                    "Маточные трубы",
                    e_human_sex.woman,
                    0,int.MaxValue,
                    cv_frequency_tubes);
-  public static readonly с_nosology cv_tubes_risk1 = 
-    new с_nosology("tubes_risk1",
+  public static readonly c_nosology cv_tubes_risk1 = 
+    new c_nosology("tubes_risk1",
                    cv_tubes,
                    "tubes",
                    "Маточные трубы, риск 1",
                    e_human_sex.woman,
                    11,int.MaxValue,
                    cv_frequency_tubes_risk1);
-  public static readonly с_nosology cv_tubes_risk2 = 
-    new с_nosology("tubes_risk2",
+  public static readonly c_nosology cv_tubes_risk2 = 
+    new c_nosology("tubes_risk2",
                    cv_tubes,
                    "tubes",
                    "Маточные трубы, риск 2",
                    e_human_sex.woman,
                    19,int.MaxValue,
                    cv_frequency_tubes_risk2);
-  public static readonly с_nosology cv_situational =
-    new с_nosology("situational",
+  public static readonly c_nosology cv_situational =
+    new c_nosology("situational",
                    null,
                    "state",
                    "Напряжение компенсаторных сил организма (стрессовое состояние) - ситуативное",
                    e_human_sex.any,
                    3,int.MaxValue,
                    cv_frequency_situational);
-  public static readonly с_nosology cv_emotional =
-    new с_nosology("emotiona",
+  public static readonly c_nosology cv_emotional =
+    new c_nosology("emotiona",
                    null,
                    "state",
                    "Признак Усталости / Внутреннего эмоционального напряжения",
                    e_human_sex.any,
                    10,int.MaxValue,
                    cv_frequency_emotional);
-  public static readonly с_nosology cv_nervous =
-    new с_nosology("nervous",
+  public static readonly c_nosology cv_nervous =
+    new c_nosology("nervous",
                    null,
                    "state",
                    "Признаки Неврозов, раздражительности",
                    e_human_sex.any,
                    7,int.MaxValue,
                    cv_frequency_nervous);
-  public static readonly с_nosology cv_semaphore =
-    new с_nosology("semaphore",
+  public static readonly c_nosology cv_semaphore =
+    new c_nosology("semaphore",
                    null,
                    "semaphores",
                    "Семафор",
                    e_human_sex.any,
                    0,int.MaxValue,
                    cv_frequency_semaphore);
-  public static readonly Dictionary<object, с_nosology> cv_nosologyes_basic = new Dictionary<object, с_nosology>(){
+  public static readonly Dictionary<object, c_nosology> cv_nosologyes_basic = new Dictionary<object, c_nosology>(){
     {cv_none.identifier, cv_none },
     {cv_immunity.identifier, cv_immunity },
     {cv_cardiosystem.identifier, cv_cardiosystem },
@@ -685,7 +685,7 @@ public static readonly с_nosology cv_spineback_risk5 =
     {cv_nervous.identifier, cv_nervous},
     {cv_semaphore.identifier, cv_semaphore},
   };
-  public static readonly с_nosology[] cv_nosologyes_array = new с_nosology[]{
+  public static readonly c_nosology[] cv_nosologyes_array = new c_nosology[]{
     cv_immunity,
     cv_cardiosystem,
     cv_spineneck,
@@ -705,29 +705,29 @@ public static readonly с_nosology cv_spineback_risk5 =
     cv_womb,
     cv_tubes,
   };
-  public static readonly Dictionary<object, с_nosology[]> cv_nosologyes_risk =
-    new Dictionary<object, с_nosology[]>{
-    {cv_immunity.identifier,      new с_nosology[] {cv_immunity_risk1, cv_immunity_risk2}},
-    {cv_cardiosystem.identifier,  new с_nosology[] {cv_cardiosystem_risk1, cv_cardiosystem_risk2, cv_cardiosystem_risk3, cv_cardiosystem_risk4, cv_cardiosystem_risk5, cv_cardiosystem_risk6}},
-    {cv_spineneck.identifier,     new с_nosology[ ] {cv_spineneck_risk1, cv_spineneck_risk2}},
-    {cv_spinechest.identifier,    new с_nosology[ ] {cv_spinechest_risk1, cv_spinechest_risk2, cv_spinechest_risk3}}, 
-    {cv_spineback.identifier,     new с_nosology[ ] {cv_spineback_risk1, cv_spineback_risk2, cv_spineback_risk3, cv_spineback_risk4, cv_spineback_risk5}}, 
-    {cv_bronchi.identifier,       new с_nosology[ ] {cv_bronchi_risk1, cv_bronchi_risk2}},
-    {cv_lungs.identifier,         new с_nosology[ ] {cv_lungs_risk1}}, 
-    {cv_liver.identifier,         new с_nosology[ ] {cv_liver_risk1, cv_liver_risk2, cv_liver_risk3}},
-    {cv_stomach.identifier,       new с_nosology[ ] {cv_stomach_risk1}}, 
-    {cv_colon.identifier,         new с_nosology[ ] {cv_colon_risk1, cv_colon_risk2, cv_colon_risk3}}, 
-    {cv_pancreas.identifier,      new с_nosology[ ] {cv_pancreas_risk1, cv_pancreas_risk2, cv_pancreas_risk3}},
-    {cv_thyroid.identifier,       new с_nosology[ ] {cv_thyroid_risk1, cv_thyroid_risk2}},
-    {cv_adrenal.identifier,       new с_nosology[ ] {cv_adrenal_risk1}}, 
-    {cv_kidney.identifier,        new с_nosology[ ] {cv_kidney_risk1, cv_kidney_risk2, cv_kidney_risk3}},
-    {cv_bladder.identifier,       new с_nosology[ ] {cv_bladder_risk1, cv_bladder_risk2}},  
-    {cv_prostate.identifier,      new с_nosology[ ] {cv_prostate_risk1, cv_prostate_risk2}}, 
-    {cv_womb.identifier,          new с_nosology[ ] {cv_womb_risk1, cv_womb_risk2, cv_womb_risk3, cv_womb_risk4, cv_womb_risk5}},
-    {cv_tubes.identifier,         new с_nosology[ ] {cv_tubes_risk1, cv_tubes_risk2}},
+  public static readonly Dictionary<object, c_nosology[]> cv_nosologyes_risk =
+    new Dictionary<object, c_nosology[]>{
+    {cv_immunity.identifier,      new c_nosology[] {cv_immunity_risk1, cv_immunity_risk2}},
+    {cv_cardiosystem.identifier,  new c_nosology[] {cv_cardiosystem_risk1, cv_cardiosystem_risk2, cv_cardiosystem_risk3, cv_cardiosystem_risk4, cv_cardiosystem_risk5, cv_cardiosystem_risk6}},
+    {cv_spineneck.identifier,     new c_nosology[ ] {cv_spineneck_risk1, cv_spineneck_risk2}},
+    {cv_spinechest.identifier,    new c_nosology[ ] {cv_spinechest_risk1, cv_spinechest_risk2, cv_spinechest_risk3}}, 
+    {cv_spineback.identifier,     new c_nosology[ ] {cv_spineback_risk1, cv_spineback_risk2, cv_spineback_risk3, cv_spineback_risk4, cv_spineback_risk5}}, 
+    {cv_bronchi.identifier,       new c_nosology[ ] {cv_bronchi_risk1, cv_bronchi_risk2}},
+    {cv_lungs.identifier,         new c_nosology[ ] {cv_lungs_risk1}}, 
+    {cv_liver.identifier,         new c_nosology[ ] {cv_liver_risk1, cv_liver_risk2, cv_liver_risk3}},
+    {cv_stomach.identifier,       new c_nosology[ ] {cv_stomach_risk1}}, 
+    {cv_colon.identifier,         new c_nosology[ ] {cv_colon_risk1, cv_colon_risk2, cv_colon_risk3}}, 
+    {cv_pancreas.identifier,      new c_nosology[ ] {cv_pancreas_risk1, cv_pancreas_risk2, cv_pancreas_risk3}},
+    {cv_thyroid.identifier,       new c_nosology[ ] {cv_thyroid_risk1, cv_thyroid_risk2}},
+    {cv_adrenal.identifier,       new c_nosology[ ] {cv_adrenal_risk1}}, 
+    {cv_kidney.identifier,        new c_nosology[ ] {cv_kidney_risk1, cv_kidney_risk2, cv_kidney_risk3}},
+    {cv_bladder.identifier,       new c_nosology[ ] {cv_bladder_risk1, cv_bladder_risk2}},  
+    {cv_prostate.identifier,      new c_nosology[ ] {cv_prostate_risk1, cv_prostate_risk2}}, 
+    {cv_womb.identifier,          new c_nosology[ ] {cv_womb_risk1, cv_womb_risk2, cv_womb_risk3, cv_womb_risk4, cv_womb_risk5}},
+    {cv_tubes.identifier,         new c_nosology[ ] {cv_tubes_risk1, cv_tubes_risk2}},
   };
-  public static readonly Dictionary<object, с_nosology> cv_nosologyes =
-    new Dictionary<object, с_nosology>(){
+  public static readonly Dictionary<object, c_nosology> cv_nosologyes =
+    new Dictionary<object, c_nosology>(){
     { cv_none.identifier, cv_none },
     { cv_immunity.identifier, cv_immunity },
     { cv_immunity_risk1.identifier, cv_immunity_risk1 },
@@ -800,7 +800,7 @@ public static readonly с_nosology cv_spineback_risk5 =
     { cv_nervous.identifier, cv_nervous},
     { cv_semaphore.identifier, cv_semaphore},
   };
-  public static readonly с_nosology[] cv_nosologyes_all_array = new с_nosology[]{
+  public static readonly c_nosology[] cv_nosologyes_all_array = new c_nosology[]{
     cv_immunity,
     cv_immunity_risk1,
     cv_immunity_risk2,
@@ -874,7 +874,7 @@ public static readonly с_nosology cv_spineback_risk5 =
   };
   #region methods
     protected object _identifier;
-    protected с_nosology _parent;
+    protected c_nosology _parent;
     protected string _name;
     protected string _description;
     protected e_human_sex _for_sex; 
@@ -883,7 +883,7 @@ public static readonly с_nosology cv_spineback_risk5 =
     protected double[] _frequence;
     #region common
       public object identifier { get { return _identifier; } }
-      public с_nosology parent { get { return _parent; } }
+      public c_nosology parent { get { return _parent; } }
       public string name { get { return _name; } }
       public string description { get { return _description; } }
       public e_human_sex for_sex { get { return _for_sex; } }
@@ -893,8 +893,8 @@ public static readonly с_nosology cv_spineback_risk5 =
       public override string ToString() {
         return _description;
       }
-      public с_nosology(object identifier,
-                       с_nosology parent,
+      public c_nosology(object identifier,
+                       c_nosology parent,
                        string name,
                        string description,
                        e_human_sex sex,
@@ -911,6 +911,6 @@ public static readonly с_nosology cv_spineback_risk5 =
       }
     #endregion
   #endregion
-} // class с_nosology
+} // class c_nosology
 //-------------------------------------------------------------------------------------------------
 }

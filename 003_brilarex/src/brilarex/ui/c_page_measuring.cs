@@ -120,7 +120,7 @@ namespace brilarex.ui
 			_measuring = true;
 			_last_cicle_count = _cicle_count;
 			_last_measure_count = _measure_count;
-			_device.measure((UInt16)(software.c_constants.cv_number_measure_point - 1), software.c_constants.cv_frequence_point, false);   //Метод measure задает параметры для измерения
+			_device.measure((UInt16)(software.c_constants.cv_number_measure_point - 1), software.c_constants.cv_period_point, false);   //Метод measure задает параметры для измерения
 		}
 
 		protected bool measure_device_result_ready()
