@@ -35,7 +35,7 @@ namespace brilarex.program.last
             {
                 add(str, "result_final_1_01");
                 if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Red
-                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinding)
+                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinking)
                 {
                     add(str, "result_final_1_1");
                 }
@@ -45,7 +45,7 @@ namespace brilarex.program.last
                         add(str, "result_final_1_2");
                     }
                     else
-                        if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinding)
+                        if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinking)
                         {
                             add(str, "result_final_1_3");
                         }
@@ -56,7 +56,7 @@ namespace brilarex.program.last
                             }
                             else
                                 if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Green
-                                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinding
+                                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinking
                                     )
                                 {
                                     add(str, "result_final_1_5");
@@ -69,7 +69,7 @@ namespace brilarex.program.last
                 {
                     add(str, "result_final_2_01");
                     if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Red
-                        || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinding)
+                        || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinking)
                     {
                         add(str, "result_final_2_1");
                     }
@@ -79,7 +79,7 @@ namespace brilarex.program.last
                             add(str, "result_final_2_2");
                         }
                         else
-                            if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinding)
+                            if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinking)
                             {
                                 add(str, "result_final_2_3");
                             }
@@ -90,7 +90,7 @@ namespace brilarex.program.last
                                 }
                                 else
                                     if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Green
-                                        || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinding
+                                        || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinking
                                         )
                                     {
                                         add(str, "result_final_2_5");
@@ -103,7 +103,7 @@ namespace brilarex.program.last
                     {
                         add(str, "result_final_3_01");
                         if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Red
-                            || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinding)
+                            || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinking)
                         {
                             add(str, "result_final_3_1");
                         }
@@ -113,7 +113,7 @@ namespace brilarex.program.last
                                 add(str, "result_final_3_2");
                             }
                             else
-                                if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinding)
+                                if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinking)
                                 {
                                     add(str, "result_final_3_3");
                                 }
@@ -124,7 +124,7 @@ namespace brilarex.program.last
                                     }
                                     else
                                         if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Green
-                                            || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinding
+                                            || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinking
                                             )
                                         {
                                             add(str, "result_final_3_5");
@@ -137,7 +137,7 @@ namespace brilarex.program.last
                         {
                             add(str, "result_final_4_01");
                             if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Red
-                                || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinding)
+                                || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinking)
                             {
                                 add(str, "result_final_4_1");
                             }
@@ -147,7 +147,7 @@ namespace brilarex.program.last
                                     add(str, "result_final_4_2");
                                 }
                                 else
-                                    if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinding)
+                                    if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinking)
                                     {
                                         add(str, "result_final_4_3");
                                     }
@@ -158,7 +158,7 @@ namespace brilarex.program.last
                                         }
                                         else
                                             if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Green
-                                                || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinding
+                                                || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinking
                                                 )
                                             {
                                                 add(str, "result_final_4_5");
@@ -171,7 +171,7 @@ namespace brilarex.program.last
                             {
                                 add(str, "result_final_5_01");
                                 if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Red
-                                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinding)
+                                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinking)
                                 {
                                     add(str, "result_final_5_1");
                                 }
@@ -181,7 +181,7 @@ namespace brilarex.program.last
                                         add(str, "result_final_5_2");
                                     }
                                     else
-                                        if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinding)
+                                        if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinking)
                                         {
                                             add(str, "result_final_5_3");
                                         }
@@ -192,7 +192,7 @@ namespace brilarex.program.last
                                             }
                                             else
                                                 if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Green
-                                                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinding
+                                                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinking
                                                     )
                                                 {
                                                     add(str, "result_final_5_5");
@@ -207,7 +207,7 @@ namespace brilarex.program.last
             {
                 add(str, "result_final_6_01");
                 if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Red
-                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinding)
+                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinking)
                 {
                     add(str, "result_final_6_1");
                 }
@@ -217,7 +217,7 @@ namespace brilarex.program.last
                         add(str, "result_final_6_2");
                     }
                     else
-                        if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinding)
+                        if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinking)
                         {
                             add(str, "result_final_6_3");
                         }
@@ -228,7 +228,7 @@ namespace brilarex.program.last
                             }
                             else
                                 if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Green
-                                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinding
+                                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinking
                                     )
                                 {
                                     add(str, "result_final_6_5");
@@ -241,7 +241,7 @@ namespace brilarex.program.last
                 {
                     add(str, "result_final_7_01");
                     if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Red
-                        || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinding)
+                        || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinking)
                     {
                         add(str, "result_final_7_1");
                     }
@@ -251,7 +251,7 @@ namespace brilarex.program.last
                             add(str, "result_final_7_2");
                         }
                         else
-                            if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinding)
+                            if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinking)
                             {
                                 add(str, "result_final_7_3");
                             }
@@ -262,7 +262,7 @@ namespace brilarex.program.last
                                 }
                                 else
                                     if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Green
-                                        || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinding
+                                        || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinking
                                         )
                                     {
                                         add(str, "result_final_7_5");
@@ -275,7 +275,7 @@ namespace brilarex.program.last
                     {
                         add(str, "result_final_13_0");
                         if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Red
-                            || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinding)
+                            || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinking)
                         {
                             add(str, "result_final_13_1");
                         }
@@ -285,7 +285,7 @@ namespace brilarex.program.last
                                 add(str, "result_final_13_2");
                             }
                             else
-                                if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinding)
+                                if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinking)
                                 {
                                     add(str, "result_final_13_3");
                                 }
@@ -296,7 +296,7 @@ namespace brilarex.program.last
                                     }
                                     else
                                         if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Green
-                                            || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinding
+                                            || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinking
                                             )
                                         {
                                             add(str, "result_final_13_5");
@@ -307,7 +307,7 @@ namespace brilarex.program.last
                         {
                             add(str, "result_final_14_0");
                             if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Red
-                                || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinding)
+                                || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinking)
                             {
                                 add(str, "result_final_14_1");
                             }
@@ -317,7 +317,7 @@ namespace brilarex.program.last
                                     add(str, "result_final_14_2");
                                 }
                                 else
-                                    if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinding)
+                                    if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinking)
                                     {
                                         add(str, "result_final_14_3");
                                     }
@@ -328,7 +328,7 @@ namespace brilarex.program.last
                                         }
                                         else
                                             if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Green
-                                                || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinding
+                                                || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinking
                                                 )
                                             {
                                                 add(str, "result_final_14_5");
@@ -339,7 +339,7 @@ namespace brilarex.program.last
                             {
                                 add(str, "result_final_15_0");
                                 if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Red
-                                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinding)
+                                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinking)
                                 {
                                     add(str, "result_final_15_1");
                                 }
@@ -349,7 +349,7 @@ namespace brilarex.program.last
                                         add(str, "result_final_15_2");
                                     }
                                     else
-                                        if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinding)
+                                        if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinking)
                                         {
                                             add(str, "result_final_15_3");
                                         }
@@ -360,7 +360,7 @@ namespace brilarex.program.last
                                             }
                                             else
                                                 if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Green
-                                                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinding
+                                                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinking
                                                     )
                                                 {
                                                     add(str, "result_final_15_5");
@@ -373,7 +373,7 @@ namespace brilarex.program.last
             {
                 add(str, "result_final_16_0");
                 if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Red
-                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinding)
+                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinking)
                 {
                     add(str, "result_final_16_1");
                 }
@@ -383,7 +383,7 @@ namespace brilarex.program.last
                         add(str, "result_final_16_2");
                     }
                     else
-                        if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinding)
+                        if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinking)
                         {
                             add(str, "result_final_16_3");
                         }
@@ -394,7 +394,7 @@ namespace brilarex.program.last
                             }
                             else
                                 if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Green
-                                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinding
+                                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinking
                                     )
                                 {
                                     add(str, "result_final_16_5");
@@ -405,7 +405,7 @@ namespace brilarex.program.last
                 {
                     add(str, "result_final_17_0");
                     if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Red
-                        || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinding)
+                        || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinking)
                     {
                         add(str, "result_final_17_1");
                     }
@@ -415,7 +415,7 @@ namespace brilarex.program.last
                             add(str, "result_final_17_2");
                         }
                         else
-                            if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinding)
+                            if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinking)
                             {
                                 add(str, "result_final_17_3");
                             }
@@ -426,7 +426,7 @@ namespace brilarex.program.last
                                 }
                                 else
                                     if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Green
-                                        || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinding
+                                        || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinking
                                         )
                                     {
                                         add(str, "result_final_17_5");
@@ -437,7 +437,7 @@ namespace brilarex.program.last
                     {
                         add(str, "result_final_18_0");
                         if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Red
-                            || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinding)
+                            || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinking)
                         {
                             add(str, "result_final_18_1");
                         }
@@ -447,7 +447,7 @@ namespace brilarex.program.last
                                 add(str, "result_final_18_2");
                             }
                             else
-                                if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinding)
+                                if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinking)
                                 {
                                     add(str, "result_final_18_3");
                                 }
@@ -458,7 +458,7 @@ namespace brilarex.program.last
                                     }
                                     else
                                         if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Green
-                                            || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinding
+                                            || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinking
                                             )
                                         {
                                             add(str, "result_final_18_5");
@@ -469,7 +469,7 @@ namespace brilarex.program.last
                         {
                             add(str, "result_final_19_0");
                             if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Red
-                                || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinding)
+                                || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinking)
                             {
                                 add(str, "result_final_19_1");
                             }
@@ -479,7 +479,7 @@ namespace brilarex.program.last
                                     add(str, "result_final_19_2");
                                 }
                                 else
-                                    if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinding)
+                                    if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinking)
                                     {
                                         add(str, "result_final_19_3");
                                     }
@@ -490,7 +490,7 @@ namespace brilarex.program.last
                                         }
                                         else
                                             if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Green
-                                                || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinding
+                                                || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinking
                                                 )
                                             {
                                                 add(str, "result_final_19_5");
@@ -501,7 +501,7 @@ namespace brilarex.program.last
                             {
                                 add(str, "result_final_20_0");
                                 if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Red
-                                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinding)
+                                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinking)
                                 {
                                     add(str, "result_final_20_1");
                                 }
@@ -511,7 +511,7 @@ namespace brilarex.program.last
                                         add(str, "result_final_20_2");
                                     }
                                     else
-                                        if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinding)
+                                        if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinking)
                                         {
                                             add(str, "result_final_20_3");
                                         }
@@ -522,7 +522,7 @@ namespace brilarex.program.last
                                             }
                                             else
                                                 if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Green
-                                                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinding
+                                                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinking
                                                     )
                                                 {
                                                     add(str, "result_final_20_5");
@@ -535,7 +535,7 @@ namespace brilarex.program.last
             {
                 add(str, "result_final_21_0");
                 if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Red
-                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinding)
+                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinking)
                 {
                     add(str, "result_final_21_1");
                 }
@@ -545,7 +545,7 @@ namespace brilarex.program.last
                         add(str, "result_final_21_2");
                     }
                     else
-                        if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinding)
+                        if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinking)
                         {
                             add(str, "result_final_21_3");
                         }
@@ -556,7 +556,7 @@ namespace brilarex.program.last
                             }
                             else
                                 if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Green
-                                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinding
+                                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinking
                                     )
                                 {
                                     add(str, "result_final_21_5");
@@ -567,7 +567,7 @@ namespace brilarex.program.last
                 {
                     add(str, "result_final_22_0");
                     if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Red
-                        || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinding)
+                        || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinking)
                     {
                         add(str, "result_final_22_1");
                     }
@@ -577,7 +577,7 @@ namespace brilarex.program.last
                             add(str, "result_final_22_2");
                         }
                         else
-                            if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinding)
+                            if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinking)
                             {
                                 add(str, "result_final_22_3");
                             }
@@ -588,7 +588,7 @@ namespace brilarex.program.last
                                 }
                                 else
                                     if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Green
-                                        || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinding
+                                        || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinking
                                         )
                                     {
                                         add(str, "result_final_22_5");
@@ -599,7 +599,7 @@ namespace brilarex.program.last
                     {
                         add(str, "result_final_23_0");
                         if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Red
-                            || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinding)
+                            || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinking)
                         {
                             add(str, "result_final_23_1");
                         }
@@ -609,7 +609,7 @@ namespace brilarex.program.last
                                 add(str, "result_final_23_2");
                             }
                             else
-                                if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinding)
+                                if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinking)
                                 {
                                     add(str, "result_final_23_3");
                                 }
@@ -620,7 +620,7 @@ namespace brilarex.program.last
                                     }
                                     else
                                         if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Green
-                                            || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinding
+                                            || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinking
                                             )
                                         {
                                             add(str, "result_final_23_5");
@@ -631,7 +631,7 @@ namespace brilarex.program.last
                         {
                             add(str, "result_final_24_0");
                             if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Red
-                                || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinding)
+                                || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinking)
                             {
                                 add(str, "result_final_24_1");
                             }
@@ -641,7 +641,7 @@ namespace brilarex.program.last
                                     add(str, "result_final_24_2");
                                 }
                                 else
-                                    if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinding)
+                                    if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinking)
                                     {
                                         add(str, "result_final_24_3");
                                     }
@@ -652,7 +652,7 @@ namespace brilarex.program.last
                                         }
                                         else
                                             if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Green
-                                                || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinding
+                                                || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinking
                                                 )
                                             {
                                                 add(str, "result_final_24_5");
@@ -663,7 +663,7 @@ namespace brilarex.program.last
                             {
                                 add(str, "result_final_25_0");
                                 if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Red
-                                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinding)
+                                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinking)
                                 {
                                     add(str, "result_final_25_1");
                                 }
@@ -673,7 +673,7 @@ namespace brilarex.program.last
                                         add(str, "result_final_25_2");
                                     }
                                     else
-                                        if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinding)
+                                        if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinking)
                                         {
                                             add(str, "result_final_25_3");
                                         }
@@ -684,7 +684,7 @@ namespace brilarex.program.last
                                             }
                                             else
                                                 if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Green
-                                                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinding
+                                                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinking
                                                     )
                                                 {
                                                     add(str, "result_final_25_5");
@@ -697,7 +697,7 @@ namespace brilarex.program.last
             {
                 add(str, "result_final_8_01");
                 if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Red
-                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinding)
+                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinking)
                 {
                     add(str, "result_final_8_1");
                 }
@@ -707,7 +707,7 @@ namespace brilarex.program.last
                         add(str, "result_final_8_2");
                     }
                     else
-                        if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinding)
+                        if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinking)
                         {
                             add(str, "result_final_8_3");
                         }
@@ -718,7 +718,7 @@ namespace brilarex.program.last
                             }
                             else
                                 if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Green
-                                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinding
+                                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinking
                                     )
                                 {
                                     add(str, "result_final_8_5");
@@ -731,7 +731,7 @@ namespace brilarex.program.last
                 {
                     add(str, "result_final_9_01");
                     if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Red
-                        || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinding)
+                        || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinking)
                     {
                         add(str, "result_final_9_1");
                     }
@@ -741,7 +741,7 @@ namespace brilarex.program.last
                             add(str, "result_final_9_2");
                         }
                         else
-                            if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinding)
+                            if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinking)
                             {
                                 add(str, "result_final_9_3");
                             }
@@ -752,7 +752,7 @@ namespace brilarex.program.last
                                 }
                                 else
                                     if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Green
-                                        || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinding
+                                        || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinking
                                         )
                                     {
                                         add(str, "result_final_9_5");
@@ -765,7 +765,7 @@ namespace brilarex.program.last
                     {
                         add(str, "result_final_10_01");
                         if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Red
-                            || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinding)
+                            || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinking)
                         {
                             add(str, "result_final_10_1");
                         }
@@ -775,7 +775,7 @@ namespace brilarex.program.last
                                 add(str, "result_final_10_2");
                             }
                             else
-                                if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinding)
+                                if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinking)
                                 {
                                     add(str, "result_final_10_3");
                                 }
@@ -786,7 +786,7 @@ namespace brilarex.program.last
                                     }
                                     else
                                         if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Green
-                                            || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinding
+                                            || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinking
                                             )
                                         {
                                             add(str, "result_final_10_5");
@@ -799,7 +799,7 @@ namespace brilarex.program.last
                         {
                             add(str, "result_final_11_01");
                             if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Red
-                                || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinding)
+                                || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinking)
                             {
                                 add(str, "result_final_11_1");
                             }
@@ -809,7 +809,7 @@ namespace brilarex.program.last
                                     add(str, "result_final_11_2");
                                 }
                                 else
-                                    if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinding)
+                                    if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinking)
                                     {
                                         add(str, "result_final_11_3");
                                     }
@@ -820,7 +820,7 @@ namespace brilarex.program.last
                                         }
                                         else
                                             if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Green
-                                                || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinding
+                                                || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinking
                                                 )
                                             {
                                                 add(str, "result_final_11_5");
@@ -833,7 +833,7 @@ namespace brilarex.program.last
                             {
                                 add(str, "result_final_12_01");
                                 if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Red
-                                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinding)
+                                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.RedBlinking)
                                 {
                                     add(str, "result_final_12_1");
                                 }
@@ -843,7 +843,7 @@ namespace brilarex.program.last
                                         add(str, "result_final_12_2");
                                     }
                                     else
-                                        if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinding)
+                                        if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.YellowBlinking)
                                         {
                                             add(str, "result_final_12_3");
                                         }
@@ -854,7 +854,7 @@ namespace brilarex.program.last
                                             }
                                             else
                                                 if (_sem_color == c_fennevan_message_controller.e_semaphore_mode.Green
-                                                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinding
+                                                    || _sem_color == c_fennevan_message_controller.e_semaphore_mode.GreenBlinking
                                                     )
                                                 {
                                                     add(str, "result_final_12_5");

@@ -52,7 +52,7 @@ namespace brilarex.program.last
 
         public short DenasNormalize(int value)
         {
-            double k = (double)((double)value * 100 / 4096);
+            double k = (double)value * 100 / 4096;
             int r = (int)(100 - k);
             if (r == 0) r = 1;
             return (short)r;
@@ -135,11 +135,7 @@ namespace brilarex.program.last
             extraDataSys = (int[])extDataOrg.Clone();
             extraDataOrg = (int[])extDataSys.Clone();
 
-            int[] r1 = extDataSys,
-                  r2 = extDataOrg,
-                  r3 = extraData6;
-
-            return new List<int[]>() { r1, r2, r3, extraDataSys, extraDataOrg }.ToArray();
+            return new List<int[]>() { extDataSys, extDataOrg, extraData6, extraDataSys, extraDataOrg }.ToArray();
         }
 
         private int GetCode2ByColor(c_color_fennevan_2 color)
@@ -233,11 +229,9 @@ namespace brilarex.program.last
 
         public c_meas[] GetSignalResult(UInt16[][] Data, bool log, c_testmode prop, string[] files)
         {
-            int len;
             List<c_meas> mea = new List<c_meas>();
-            len = Data.Length;
 
-            for (int i = 0; i < len; i++)
+            for (int i = 0; i < Data.Length; i++)
             {
                 int last_signal = Data[i][Data[i].Length - 1];
                 int value = this.DenasNormalize(last_signal);
@@ -254,88 +248,88 @@ namespace brilarex.program.last
 
         public c_calc_sem_color_result CalcSemColor(int Sum12, int valOrgan, int valNosologies)
         {
-            int val;
+            int clr;
             int tag;
-            int id = 0;
+            int val = 0;
 
             if (valOrgan == 0 && valNosologies == 0)
             {
-                val = 255;
+                clr = 255;
                 tag = 6;
             }
             else if (valOrgan == 0 && valNosologies == 1 && _age < 55)
             {
-                val = 33023;
+                clr = 33023;
                 tag = 5;
             }
             else if (valOrgan == 0 && valNosologies == 2 && Sum12 > 8)
             {
-                val = 65280;
+                clr = 65280;
                 tag = 3;
             }
             else if (valOrgan == 1 && valNosologies == 1)
             {
-                val = 65535;
+                clr = 65535;
                 tag = 4;
             }
             else if (valOrgan == 0 && valNosologies == 2)
             {
-                val = 65280;
+                clr = 65280;
                 tag = 3;
             }
             else if (valOrgan == 1 && valNosologies == 2 && _age <= 10)
             {
-                val = 48896;
+                clr = 48896;
                 tag = 1;
             }
             else if (valOrgan == 1 && valNosologies == 2 && Sum12 > 9)
             {
-                val = 65280;
+                clr = 65280;
                 tag = 3;
             }
             else if (valOrgan == 1 && valNosologies == 2)
             {
-                val = 48896;
+                clr = 48896;
                 tag = 1;
             }
             else if (valOrgan == 0 && valNosologies == 1 && Sum12 < 7 && (_age >= 56 && _age <= 66))
             {
-                val = 65280;
+                clr = 65280;
                 tag = 3;
             }
             else if (valOrgan == 0 && valNosologies == 1 && Sum12 >= 7 && Sum12 <= 9 && (_age >= 56 && _age <= 66))
             {
-                val = 65535;
+                clr = 65535;
                 tag = 4;
             }
             else if (valOrgan == 0 && valNosologies == 1 && Sum12 > 9 && (_age >= 56 && _age <= 66))
             {
-                val = 33023;
+                clr = 33023;
                 tag = 5;
             }
             else if (valOrgan == 0 && valNosologies == 1 && _age > 66)
             {
-                val = 33023;
+                clr = 33023;
                 tag = 5;
             }
             else
             {
-                val = 65535;
+                clr = 65535;
                 tag = 4;
             }
 
-            if (val == 48896)
-                id = 5;
-            else if (val == 65280)
-                id = 4;
-            else if (val == 65535)
-                id = 3;
-            else if (val == 33023)
-                id = 2;
-            else if (val == 255)
-                id = 1;
+            if (clr == 48896)
+                val = 5;
+            else if (clr == 65280)
+                val = 4;
+            else if (clr == 65535)
+                val = 3;
+            else if (clr == 33023)
+                val = 2;
+            else if (clr == 255)
+                val = 1;
 
-            return new c_calc_sem_color_result(val, tag, id);
+            return new c_calc_sem_color_result(clr, tag, val);
         }
     }
 
@@ -786,9 +780,9 @@ namespace brilarex.program.last
         public void calculate(c_weight[] delt, double param, c_weight_bound bounds, bool weights, double treshold)
         {
             // Практическое количество совпадений
-            int ext_freq_сoeff = 0;
+            int part_pract_freq_coeff = 0;
             // Теоретическое количество совпадений
-            int teor_freq_сoeff = 0;
+            int part_teor_freq_coeff = 0;
             double p = param / 1000;
             double sampling = c_pribor.cv_freq_sampling / c_pribor.cv_number_point;
             double center_freq;
@@ -828,12 +822,12 @@ namespace brilarex.program.last
                         if (weights)
                         {
                             _teor_freq_coeff += weight;
-                            teor_freq_сoeff += weight;
+                            part_teor_freq_coeff += weight;
                         }
                         else
                         {
                             _teor_freq_coeff++;
-                            teor_freq_сoeff++;
+                            part_teor_freq_coeff++;
                         }
                         _freqs[i, 3] = _freqs[i, 3] + 1;
                         _freqs[i, 6] = _freqs[i, 6] + weight;
@@ -848,12 +842,12 @@ namespace brilarex.program.last
                             if (weights)
                             {
                                 _pract_freq_coeff += weight;
-                                ext_freq_сoeff += weight;
+                                part_pract_freq_coeff += weight;
                             }
                             else
                             {
                                 _pract_freq_coeff++;
-                                ext_freq_сoeff++;
+                                part_pract_freq_coeff++;
                             }
                             _freqs[i, 2] = _freqs[i, 2] + 1;
                             _freqs[i, 4] = (double)weight;
@@ -865,7 +859,7 @@ namespace brilarex.program.last
             _coeff = ((double)(_pract_freq_coeff) / (double)(_teor_freq_coeff)) * 100.0;
             if (_coeff >= 100) _coeff = 99;
 
-            int part_coeff = (int)(((double)(ext_freq_сoeff) / (double)(teor_freq_сoeff)) * 100);
+            int part_coeff = (int)(((double)(part_pract_freq_coeff) / (double)(part_teor_freq_coeff)) * 100);
             _partial_coeff += part_coeff.ToString() + ',';
         }
 
@@ -882,10 +876,8 @@ namespace brilarex.program.last
 
         public int GetCoeffByIdx(int idxCoeff)
         {
-            int r = 0;
             string[] parse = _partial_coeff.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-            r = int.Parse(parse[idxCoeff]);
-            return r;
+            return int.Parse(parse[idxCoeff]);
         }
 
         private double CorrectFreq(double freq, double delta)

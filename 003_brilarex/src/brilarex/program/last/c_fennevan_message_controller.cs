@@ -8,11 +8,11 @@ namespace brilarex.program.last
         public enum e_semaphore_mode
         {
             Green = 0,
-            GreenBlinding,
+            GreenBlinking,
             Yellow,
-            YellowBlinding,
+            YellowBlinking,
             Red,
-            RedBlinding,
+            RedBlinking,
             Undef,
             Orange,
         }
@@ -81,17 +81,17 @@ namespace brilarex.program.last
 
         private static string getText(int coeff1, int coeff2, int semaphoreColor, c_color_fennevan_1 clr1, c_color_fennevan_2 clr2, i_culture culture)
         {
-            c_color_brilarex c_color1;
-            c_color_brilarex c_color2;
+            c_color_brilarex color1;
+            c_color_brilarex color2;
             var smode = e_semaphore_mode.Green;
 
             if (clr1 == c_color_fennevan_1.cv_orange)
                 clr1 = c_color_fennevan_1.cv_brown;
 
-            if (coeff1 != -1) c_color1 = c_color_brilarex.from(c_sys.GetColor1ByCoeff(coeff1));
-            else c_color1 = c_color_brilarex.from(clr1);
-            if (coeff2 != -1) c_color2 = c_color_brilarex.from(c_sys.GetColor2ByCoeff(coeff2));
-            else c_color2 = c_color_brilarex.from(clr2);
+            if (coeff1 != -1) color1 = c_color_brilarex.from(c_sys.GetColor1ByCoeff(coeff1));
+            else color1 = c_color_brilarex.from(clr1);
+            if (coeff2 != -1) color2 = c_color_brilarex.from(c_sys.GetColor2ByCoeff(coeff2));
+            else color2 = c_color_brilarex.from(clr2);
 
             if (semaphoreColor == 1)
             {
@@ -99,7 +99,7 @@ namespace brilarex.program.last
             }
             else if (semaphoreColor == 2)
             {
-                smode = e_semaphore_mode.GreenBlinding;
+                smode = e_semaphore_mode.GreenBlinking;
             }
             else if (semaphoreColor == 3)
             {
@@ -107,7 +107,7 @@ namespace brilarex.program.last
             }
             else if (semaphoreColor == 4)
             {
-                smode = e_semaphore_mode.YellowBlinding;
+                smode = e_semaphore_mode.YellowBlinking;
             }
             else if (semaphoreColor == 5)
             {
@@ -115,14 +115,14 @@ namespace brilarex.program.last
             }
             else if (semaphoreColor == 6)
             {
-                smode = e_semaphore_mode.RedBlinding;
+                smode = e_semaphore_mode.RedBlinking;
             }
             else if (semaphoreColor == 7)
             {
                 smode = e_semaphore_mode.Red;
             }
 
-            var checker = new c_color_checker(c_color1, c_color2, smode, culture);
+            var checker = new c_color_checker(color1, color2, smode, culture);
             return checker.checkAll();
         }
 
@@ -139,7 +139,7 @@ namespace brilarex.program.last
                 case 1: sem = e_color.Red; break;
             }
 
-            return new c_shape_info(xTag, getScoreSemafore(sem), getTextIdSingleResults(sem, culture), getTextIdTopInfo(sem));
+            return new c_shape_info(xTag, getScoreSemafore(sem), getTextSingleResults(sem, culture), getTextIdTopInfo(sem));
         }
         
         public static c_shape_info TurnOnSemaphore(int mode, int sum12, int valOrgan, int valNosologies, int age, i_culture culture)
@@ -224,7 +224,7 @@ namespace brilarex.program.last
                 tag = 5;
             }
 
-            return new c_shape_info(tag, getScoreSemafore(sem), getTextIdSingleResults(sem, culture), getTextIdTopInfo(sem));
+            return new c_shape_info(tag, getScoreSemafore(sem), getTextSingleResults(sem, culture), getTextIdTopInfo(sem));
         }
 
         private static int getScoreSemafore(e_color clr)
@@ -242,7 +242,7 @@ namespace brilarex.program.last
             return -1;
         }
 
-        private static string getTextIdSingleResults(e_color clr, i_culture culture)
+        private static string getTextSingleResults(e_color clr, i_culture culture)
         {
             switch (clr)
             {

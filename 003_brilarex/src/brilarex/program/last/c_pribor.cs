@@ -13,7 +13,7 @@ namespace brilarex.program.last
 		public static readonly int lengthDataBlockWithHeaders;
 		public static readonly int lengthMeasBlock;
 		public static readonly int cv_high_freq;
-		public static readonly double reshold;
+		public static readonly double threshold;
 		public static readonly double cv_meas_period;
 		public static readonly double cv_freq_sampling;
 		public static readonly int cMaxPatientCount;
@@ -126,7 +126,7 @@ namespace brilarex.program.last
 			lengthMeasBlock = lengthDataBlockWithHeaders * blockNumbers;
 
 			cv_high_freq = 100;
-			reshold = 0.001;
+			threshold = 0.001;
 
 			cv_meas_period = 152.6;
 			cv_freq_sampling = 1.0 / cv_meas_period * 1e6;

@@ -76,11 +76,11 @@ namespace brilarex.program.last
                     a[k2 - 1] = t7;
                     a[k2] = t8;
                 }
-                k5 = (int)(k4 / 2);
+                k5 = k4 / 2;
                 while ((k5 >= 2) && (k3 > k5))
                 {
                     k3 = k3 - k5;
-                    k5 = ((int)(k5 / 2));
+                    k5 = k5 / 2;
                 }
                 k3 = k3 + k5;
                 k1 = k1 + 1;
@@ -96,7 +96,7 @@ namespace brilarex.program.last
                 d2 = 1;
                 t6 = 0;
                 k1 = 1;
-                while (k1 <= (int)(k15 / 2))
+                while (k1 <= k15 / 2)
                 {
                     k5 = 2 * k1 - 1;
                     k6 = 0;
@@ -124,7 +124,7 @@ namespace brilarex.program.last
             d2 = 1 + d3;
             d5 = d4;
             k2 = 2;
-            while (k2 <= (int)(tnn / 4))
+            while (k2 <= tnn / 4)
             {
                 k3 = k2 + k2 - 2;
                 k4 = k3 + 1;
