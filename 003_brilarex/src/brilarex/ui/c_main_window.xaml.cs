@@ -122,11 +122,11 @@ namespace brilarex.ui {
         return;
       if (_device != null) {
         _device.update_event -= on_device_state_update;
-        _device.update_key_event -= delegate_update_key;
+        _device.update_key_event -= on_update_key;
       }
       _device = _app.states.device;
       _device.update_event += on_device_state_update;
-      _device.update_key_event += delegate_update_key;
+      _device.update_key_event += on_update_key;
       if (_app.mode == null  || _app.mode.get_valid_devices() == null) {
         if (_app.mode != null)
           _device.valid_keys = new System.Collections.Generic.List<string> { "0xA8000000", "0xA8500000" };
@@ -141,7 +141,7 @@ namespace brilarex.ui {
       }
     }
 
-    public void delegate_update_key(object sender, bool key) {
+    public void on_update_key(object sender, bool key) {
       if (!key && this.toolbars_enable && _button_start.IsEnabled && _page_controller.current != _page_measure_begin)
         _page_controller.page_change(_page_measure_begin);
     }
@@ -226,15 +226,15 @@ namespace brilarex.ui {
       localization(c.current);
 
       if (_app.mode != null) {
-        var i = _app.mode.get_main_icon();
-        if (i != null)
-          this.Icon = i;
-        BitmapSource ii = _app.mode.get_toolbar_logo();
-        if (ii != null)
-          _toolbar_image.Source = ii;
-        string ss = _app.mode.main_header();
-        if (ss != null)
-          this.Title = ss;
+        var icon = _app.mode.get_main_icon();
+        if (icon != null)
+          this.Icon = icon;
+        BitmapSource logo = _app.mode.get_toolbar_logo();
+        if (logo != null)
+          _toolbar_image.Source = logo;
+        string header = _app.mode.main_header();
+        if (header != null)
+          this.Title = header;
       }
     }
     #endregion
@@ -506,7 +506,7 @@ namespace brilarex.ui {
 
     private void _shop_button_Click(object sender, RoutedEventArgs e) {
       if (_app.states.shop_count() != 0 && !_app.states.is_measuring) {
-        _page_controller.page_change((i_page)null);
+        _page_controller.page_change(null);
         _page_controller.page_change(_page_shop);
       }
     }

@@ -28,29 +28,29 @@ namespace brilarex.ui
             new c_nosology_view_compare("label_common_functional_state", -1, true),
             new c_nosology_view_compare("text_common_functional_state", -1, false),
             new c_nosology_view_compare("label_functional_organ_state", -1, true),
-            new c_nosology_view_compare(c_sys.cv_nosologies_list[0], 0, false),
-            new c_nosology_view_compare(c_sys.cv_nosologies_list[1], 3, false),
-            new c_nosology_view_compare(c_sys.cv_nosologies_list[2], 10, false),
-            new c_nosology_view_compare(c_sys.cv_nosologies_list[3], 13, false),
-            new c_nosology_view_compare(c_sys.cv_nosologies_list[4], 17, false),
-            new c_nosology_view_compare(c_sys.cv_nosologies_list[5], 23, false),
-            new c_nosology_view_compare(c_sys.cv_nosologies_list[6], 26, false),
-            new c_nosology_view_compare(c_sys.cv_nosologies_list[7], 28, false),
-            new c_nosology_view_compare(c_sys.cv_nosologies_list[8], 32, false),
-            new c_nosology_view_compare(c_sys.cv_nosologies_list[9], 34, false),
-            new c_nosology_view_compare(c_sys.cv_nosologies_list[10], 38, false),
-            new c_nosology_view_compare(c_sys.cv_nosologies_list[11], 44, false),
-            new c_nosology_view_compare(c_sys.cv_nosologies_list[12], 47, false),
-            new c_nosology_view_compare(c_sys.cv_nosologies_list[13], 49, false),
-            new c_nosology_view_compare(c_sys.cv_nosologies_list[14], 53, false),
-            new c_nosology_view_compare(c_sys.cv_nosologies_list[15], 56, false),
-            new c_nosology_view_compare(c_sys.cv_nosologies_list[16], 59, false),
-            new c_nosology_view_compare(c_sys.cv_nosologies_list[17], 65, false),
+            new c_nosology_view_compare(c_sys.cv_nosologies_list[0], c_sys.cv_nosologies_indexes[0], false),
+            new c_nosology_view_compare(c_sys.cv_nosologies_list[1], c_sys.cv_nosologies_indexes[1], false),
+            new c_nosology_view_compare(c_sys.cv_nosologies_list[2], c_sys.cv_nosologies_indexes[2], false),
+            new c_nosology_view_compare(c_sys.cv_nosologies_list[3], c_sys.cv_nosologies_indexes[3], false),
+            new c_nosology_view_compare(c_sys.cv_nosologies_list[4], c_sys.cv_nosologies_indexes[4], false),
+            new c_nosology_view_compare(c_sys.cv_nosologies_list[5], c_sys.cv_nosologies_indexes[5], false),
+            new c_nosology_view_compare(c_sys.cv_nosologies_list[6], c_sys.cv_nosologies_indexes[6], false),
+            new c_nosology_view_compare(c_sys.cv_nosologies_list[7], c_sys.cv_nosologies_indexes[7], false),
+            new c_nosology_view_compare(c_sys.cv_nosologies_list[8], c_sys.cv_nosologies_indexes[8], false),
+            new c_nosology_view_compare(c_sys.cv_nosologies_list[9], c_sys.cv_nosologies_indexes[9], false),
+            new c_nosology_view_compare(c_sys.cv_nosologies_list[10], c_sys.cv_nosologies_indexes[10], false),
+            new c_nosology_view_compare(c_sys.cv_nosologies_list[11], c_sys.cv_nosologies_indexes[11], false),
+            new c_nosology_view_compare(c_sys.cv_nosologies_list[12], c_sys.cv_nosologies_indexes[12], false),
+            new c_nosology_view_compare(c_sys.cv_nosologies_list[13], c_sys.cv_nosologies_indexes[13], false),
+            new c_nosology_view_compare(c_sys.cv_nosologies_list[14], c_sys.cv_nosologies_indexes[14], false),
+            new c_nosology_view_compare(c_sys.cv_nosologies_list[15], c_sys.cv_nosologies_indexes[15], false),
+            new c_nosology_view_compare(c_sys.cv_nosologies_list[16], c_sys.cv_nosologies_indexes[16], false),
+            new c_nosology_view_compare(c_sys.cv_nosologies_list[17], c_sys.cv_nosologies_indexes[17], false),
 
             new c_nosology_view_compare("label_psychoemotional_characteristics", -1, true),  
-            new c_nosology_view_compare(c_sys.cv_nosologies_list[18], 68, false),
-            new c_nosology_view_compare(c_sys.cv_nosologies_list[19], 69, false),
-            new c_nosology_view_compare(c_sys.cv_nosologies_list[20], 70, false),
+            new c_nosology_view_compare(c_sys.cv_nosologies_list[18], c_sys.cv_nosologies_indexes[18], false),
+            new c_nosology_view_compare(c_sys.cv_nosologies_list[19], c_sys.cv_nosologies_indexes[19], false),
+            new c_nosology_view_compare(c_sys.cv_nosologies_list[20], c_sys.cv_nosologies_indexes[20], false),
         };
     
         protected class c_combo_item
@@ -284,11 +284,11 @@ namespace brilarex.ui
             var profile = _app.states.profiles.current;
 
             //1 совокупное функциональное состояние
-			var RCList = c_fennevan_message_controller.TurnOnSemaphoreNew(item.result[(int)e_page_app_profile_measures_index.another][4],
+			var info = c_fennevan_message_controller.TurnOnSemaphoreNew(item.result[(int)e_page_app_profile_measures_index.another][4],
 						item.result[(int)e_page_app_profile_measures_index.another][5],  _culture);
-			int code = RCList.score_semafore;
-            c_nosology_view_compare detal = _list[1];
-            Label[,] labels = _labels[detal];
+			int code = info.score_semafore;
+            c_nosology_view_compare view = _list[1];
+            Label[,] labels = _labels[view];
             if (code != 0)
             {
                 Label cell = labels[0, idx];
@@ -309,14 +309,14 @@ namespace brilarex.ui
 
 			for (int i = 0; i < 18; i++ )
 			{
-				detal = _list[3+i];
-				labels = _labels[detal];
+				view = _list[3+i];
+				labels = _labels[view];
 
                 string txt1 = string.Empty;
                 string txt2 = string.Empty;
                 int row = Grid.GetRow(labels[0, idx]);
 
-                bool dontShow = ((detal.code < 0) || (c_sys.cv_nosologies[detal.code].sex.is_all == false && !(c_sys.cv_nosologies[detal.code].sex.is_man && profile.sex == e_human_sex.man || c_sys.cv_nosologies[detal.code].sex.is_woman && profile.sex == e_human_sex.woman)));
+                bool dontShow = ((view.code < 0) || (c_sys.cv_nosologies[view.code].sex.is_all == false && !(c_sys.cv_nosologies[view.code].sex.is_man && profile.sex == e_human_sex.man || c_sys.cv_nosologies[view.code].sex.is_woman && profile.sex == e_human_sex.woman)));
 
                 if (dontShow == false)
                 {
@@ -339,10 +339,10 @@ namespace brilarex.ui
 
                 Color color1 = c_single_result.cv_cols[item.result[(int)e_page_app_profile_measures_index.norm][i]];
                 Color color2 = c_single_result.cv_cols[item.result[(int)e_page_app_profile_measures_index.range][i]];
-                if (txt1 != string.Empty && c_sys.cv_nosologies[detal.code].from_age <= profile.year_old && c_sys.cv_nosologies[detal.code].till_age >= profile.year_old)
+                if (txt1 != string.Empty && c_sys.cv_nosologies[view.code].from_age <= profile.year_old && c_sys.cv_nosologies[view.code].till_age >= profile.year_old)
                 {
                     Label cell = labels[0, idx];
-                    cell.Content = txt1.ToString();
+                    cell.Content = txt1;
                     cell.Background = new SolidColorBrush(color1);
                 }
                 else
@@ -351,10 +351,10 @@ namespace brilarex.ui
                     cell.Content = "";
                     cell.Background = Brushes.Transparent;
                 }
-                if (txt2 != string.Empty && c_sys.cv_nosologies[detal.code].from_age <= profile.year_old && c_sys.cv_nosologies[detal.code].till_age >= profile.year_old)
+                if (txt2 != string.Empty && c_sys.cv_nosologies[view.code].from_age <= profile.year_old && c_sys.cv_nosologies[view.code].till_age >= profile.year_old)
                 {
                     Label cell = labels[1, idx];
-                    cell.Content = txt2.ToString();
+                    cell.Content = txt2;
                     cell.Background = new SolidColorBrush(color2);
                 }
                 else
@@ -367,8 +367,8 @@ namespace brilarex.ui
 
 			for (int i = 18; i < 21; i++)
 			{
-				detal = _list[4+i];
-				labels = _labels[detal];
+				view = _list[4+i];
+				labels = _labels[view];
 
                 string txt3 = string.Empty;
                 int row = Grid.GetRow(labels[0, idx]);
@@ -382,7 +382,7 @@ namespace brilarex.ui
                 if (txt3 != string.Empty)
                 {
                     Label cell = labels[0, idx];
-                    cell.Content = txt3.ToString();
+                    cell.Content = txt3;
                     cell.Background = new SolidColorBrush(color3);
                 }
                 else

@@ -125,11 +125,11 @@ namespace brilarex.ui
         int         r_index = -1;
 
         if (s >= 1 && s <= 18) r_index = c_sys.cv_nosologies_indexes[s - 1];
-        bool bb;
-        if (r_index >= 0) bb = c_sys.cv_nosologies[r_index].sex.is_all || (c_sys.cv_nosologies[r_index].sex.is_man && profile.sex == e_human_sex.man) || (c_sys.cv_nosologies[r_index].sex.is_woman && profile.sex == e_human_sex.woman);
-        else              bb = true;
+        bool visible;
+        if (r_index >= 0) visible = c_sys.cv_nosologies[r_index].sex.is_all || (c_sys.cv_nosologies[r_index].sex.is_man && profile.sex == e_human_sex.man) || (c_sys.cv_nosologies[r_index].sex.is_woman && profile.sex == e_human_sex.woman);
+        else              visible = true;
 
-        if (bb) r.Visibility = Visibility.Visible; else r.Visibility = Visibility.Collapsed;
+        if (visible) r.Visibility = Visibility.Visible; else r.Visibility = Visibility.Collapsed;
       }
     }
 
@@ -251,7 +251,7 @@ namespace brilarex.ui
           double dt = (now - item.time).TotalHours;
           x = dt * _transform;
 
-          info = c_fennevan_message_controller.TurnOnSemaphoreNew(item.result[2][4], item.result[2][5], _culture);
+          info = c_fennevan_message_controller.TurnOnSemaphoreNew(item.result[(int)e_page_app_profile_measures_index.another][4], item.result[(int)e_page_app_profile_measures_index.another][5], _culture);
           _curve1.append(new s_vector_2d(x, info.score_semafore));
         }
         while (i > 0 && x < max);
@@ -295,9 +295,9 @@ namespace brilarex.ui
           double dt  = (now - item.time).TotalHours;
           x          = dt * _transform;
 
-          _curve1.append(new s_vector_2d(x, item.result[4][18]));
-          _curve2.append(new s_vector_2d(x, item.result[4][19]));
-          _curve3.append(new s_vector_2d(x, item.result[4][20]));
+          _curve1.append(new s_vector_2d(x, item.result[(int)e_page_app_profile_measures_index.norm][18]));
+          _curve2.append(new s_vector_2d(x, item.result[(int)e_page_app_profile_measures_index.norm][19]));
+          _curve3.append(new s_vector_2d(x, item.result[(int)e_page_app_profile_measures_index.norm][20]));
         }
         while (i > 0 && x < max);
 
@@ -358,10 +358,10 @@ namespace brilarex.ui
           double dt  = (now - item.time).TotalHours;
           x          = dt * _transform;
 
-          info = c_fennevan_message_controller.TurnOnSemaphoreNew(item.result[2][4], item.result[2][5], _culture);
+          info = c_fennevan_message_controller.TurnOnSemaphoreNew(item.result[(int)e_page_app_profile_measures_index.another][4], item.result[(int)e_page_app_profile_measures_index.another][5], _culture);
           _curve1.append(new s_vector_2d(x, info.score_semafore));
-          _curve2.append(new s_vector_2d(x, item.result[4][s - 1]));
-          _curve3.append(new s_vector_2d(x, item.result[3][s - 1]));
+          _curve2.append(new s_vector_2d(x, item.result[(int)e_page_app_profile_measures_index.norm][s - 1]));
+          _curve3.append(new s_vector_2d(x, item.result[(int)e_page_app_profile_measures_index.range][s - 1]));
         }
         while (i > 0 && x < max);
         
@@ -376,8 +376,6 @@ namespace brilarex.ui
 
     private void RadioButton_Checked(object sender, RoutedEventArgs e)
     {
-      c_archive arch = _app.states.archive;
-
       _last_select = (int) ((RadioButton) sender).Tag;
 
       update_graphics(_last_select);

@@ -29,11 +29,11 @@ namespace brilarex.ui {
     public void on_activate(i_page_param param) {
       _device = _app.states.device;
       _device.update_event += new a_device.delegate_update_state(on_device_state_update);
-      _device.update_key_event += delegate_update_key;
+      _device.update_key_event += on_update_key;
       state_update();
     }
 
-    public void delegate_update_key(object sender, bool key) {
+    public void on_update_key(object sender, bool key) {
       if (!key)
         on_button_measure_click(this, null);
     }
@@ -41,7 +41,7 @@ namespace brilarex.ui {
     public void on_deactivate() {
       if (_device != null) {
         _device.update_event -= new a_device.delegate_update_state(on_device_state_update);
-        _device.update_key_event -= delegate_update_key;
+        _device.update_key_event -= on_update_key;
         _device = null;
       }
     }

@@ -280,7 +280,6 @@ namespace brilarex.ui
 					}
 				}
 				_result.process(_app.states.profiles.current, _device, true, test_mode_prop.param, filenames);
-				string directory = System.IO.Path.GetDirectoryName(filename);
 				System.IO.StreamWriter stream = new System.IO.StreamWriter(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(filename), "result" + test_mode_prop.param.suffix + ".txt"));
 				brilarex.program.c_profile profile = _app.states.profiles.current;
 				for (int i = 0; i < 18; i++)
@@ -387,11 +386,11 @@ namespace brilarex.ui
 		{
 			double time_s = 0;
 			int cicle_count = _cicle_count;
-			int measur_count = _measure_count;
+			int measure_count = _measure_count;
 			if (_delay)
 			{
-				if (measur_count != 0)
-					measur_count--;
+				if (measure_count != 0)
+					measure_count--;
 				else
 				if (cicle_count != 0)
 					cicle_count--;
@@ -399,7 +398,7 @@ namespace brilarex.ui
 			time_s = (_cicle_count * software.c_constants.cv_time_cicle_s) +
 					  (cicle_count * software.c_constants.cv_time_cicle_between_s) +
 					  (_measure_count * software.c_constants.cv_time_measure_s) +
-					  (measur_count * software.c_constants.cv_time_measure_between_s) +
+					  (measure_count * software.c_constants.cv_time_measure_between_s) +
 					  (measure_time_s);
 			_progress_bar.Value = time_s;
 			if (_progress_bar.Maximum > 0)
