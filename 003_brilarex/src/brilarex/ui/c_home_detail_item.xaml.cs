@@ -32,7 +32,7 @@ namespace brilarex.ui {
 			}
 		}
 
-		public String recomendation_label {
+		public String shop_header {
 			get { return _text_shop_header.Text; }
 			set { _text_shop_header.Text = value;
 			}
@@ -51,8 +51,8 @@ namespace brilarex.ui {
 		
 		protected bool _shop = false;
 		protected bool _shop_spec = false;
-		public int _cheked = 0;
-		public int _cheked_shop = 0;
+		public int _checked_companies = 0;
+		public int _checked_items = 0;
 		#endregion
 		#region конструктор
 		public c_home_detail_item() {
@@ -89,8 +89,8 @@ namespace brilarex.ui {
 			_button_close.Content = culture.localize_uid(_button_close.Uid);
 
 			if (_app.mode != null) {
-				String[][] mdrs = _app.mode.get_complexes(_index, _value);
-				if (mdrs != null && mdrs.Length != 0) {
+				String[][] complexes = _app.mode.get_complexes(_index, _value);
+				if (complexes != null && complexes.Length != 0) {
 					_text_rec_header.Text = _app.mode.get_recomendation(_index);
 
 					FlowDocument tdocument = new FlowDocument();
@@ -101,19 +101,19 @@ namespace brilarex.ui {
 					tdocument.TextAlignment = TextAlignment.Left;
 					tparagraph.Style = tstyle;
 
-					for (int i = 0; i < mdrs.Length; i++) {
+					for (int i = 0; i < complexes.Length; i++) {
 						if (i != 0) tparagraph.Inlines.Add(", ");
 
 						TextBlock item = new TextBlock();
 						item.TextWrapping = TextWrapping.NoWrap;
-						if (mdrs[i][1] != null && mdrs[i][1].Length > 0) {
+						if (complexes[i][1] != null && complexes[i][1].Length > 0) {
 							Hyperlink hyperlink = new Hyperlink();
-							hyperlink.Inlines.Add(mdrs[i][0]);
-							if (mdrs[i][1] != null && mdrs[i][1].Length > 0) hyperlink.NavigateUri = new Uri(mdrs[i][1]);
+							hyperlink.Inlines.Add(complexes[i][0]);
+							if (complexes[i][1] != null && complexes[i][1].Length > 0) hyperlink.NavigateUri = new Uri(complexes[i][1]);
 							hyperlink.Click += new System.Windows.RoutedEventHandler(LinkedLabelClicked);
 							item.Inlines.Add(hyperlink);
 						} else {
-							item.Inlines.Add(mdrs[i][0]);
+							item.Inlines.Add(complexes[i][0]);
 						}
 
 						tparagraph.Inlines.Add(item);
@@ -128,17 +128,17 @@ namespace brilarex.ui {
 
 				if (_app.mode.enable_shop() && _app.mode.get_shop_organ_companyes(_value) != null && _app.mode.get_shop_organ_companyes(_value)[_index].Count != 0) {
 					_shop_control = new List<System.Windows.Controls.Control>();
-					Dictionary<int, mode_controller.mode_shop_company>[] m_shop_organ_types = _app.mode.get_shop_organ_companyes(_value);
+					Dictionary<int, mode_controller.mode_shop_company>[] organ_companies = _app.mode.get_shop_organ_companyes(_value);
 
 					int rows = 0;
 					int cols = _app.mode.shop_organ_companyes_col;
-					if (m_shop_organ_types[_index].Count % cols == 0) rows = m_shop_organ_types[_index].Count / cols; else rows = m_shop_organ_types[_index].Count / cols + 1;
+					if (organ_companies[_index].Count % cols == 0) rows = organ_companies[_index].Count / cols; else rows = organ_companies[_index].Count / cols + 1;
 					while (_grid_shop.ColumnDefinitions.Count < cols) _grid_shop.ColumnDefinitions.Add(new ColumnDefinition());
 
 					Style tstyle = (Style)this.FindResource("style_checkbox_small");
 
-					SortedSet<int> _selected = _app.states.profiles.current.shop_selected[_index];
-					mode_controller.mode_shop_company[] company_items = m_shop_organ_types[_index].Values.ToArray();
+					SortedSet<int> selected = _app.states.profiles.current.shop_selected[_index];
+					mode_controller.mode_shop_company[] company_items = organ_companies[_index].Values.ToArray();
 					company_items = company_items.OrderBy<mode_controller.mode_shop_company, string>((mode_controller.mode_shop_company item) => item.get_name(), new CompareStrings()).ToArray();
 
 
@@ -159,7 +159,7 @@ namespace brilarex.ui {
 
 							item.Checked += on_check_company;
 							item.Unchecked += on_check_company;
-							item.IsChecked = _selected != null && _selected.Contains(company_items[j].get_identifier());
+							item.IsChecked = selected != null && selected.Contains(company_items[j].get_identifier());
 
 							_shop_control.Add(item);
 							_grid_shop.Children.Add(item);
@@ -233,18 +233,18 @@ namespace brilarex.ui {
 				//выключим панель рекомендаций
 				_panel_button_recomendation.Visibility = Visibility.Collapsed;
 			}
-			_button_recomendation.IsEnabled = !(_cheked == 0);
+			_button_recomendation.IsEnabled = !(_checked_companies == 0);
 			update_state();
 		}
 		private void on_check_company(object sender, RoutedEventArgs e) {
-			CheckBox tag = sender as CheckBox;
-			if (tag.IsChecked.Value) _cheked++; else _cheked--;
-			_button_recomendation.IsEnabled = !(_cheked == 0);
+			CheckBox check = sender as CheckBox;
+			if (check.IsChecked.Value) _checked_companies++; else _checked_companies--;
+			_button_recomendation.IsEnabled = !(_checked_companies == 0);
 		}
 		private void on_check_item (object sender, RoutedEventArgs e) {
-			CheckBox tag = sender as CheckBox;
-			if (tag.IsChecked.Value) _cheked_shop++; else _cheked_shop--;
-			_button_add.IsEnabled = !(_cheked_shop == 0);
+			CheckBox check = sender as CheckBox;
+			if (check.IsChecked.Value) _checked_items++; else _checked_items--;
+			_button_add.IsEnabled = !(_checked_items == 0);
 		}
 		#endregion
 		#region вызов веб-сайта
@@ -255,19 +255,19 @@ namespace brilarex.ui {
 		#region рекомендации и магазин
 		private void _button_recomendation_Click(object sender, RoutedEventArgs e) {
 			SortedSet<int> select = new SortedSet<int>();
-			foreach (CheckBox tag in _shop_control) {
-				if (tag.Tag != null && tag.IsChecked.Value) select.Add((int)tag.Tag);
+			foreach (CheckBox check in _shop_control) {
+				if (check.Tag != null && check.IsChecked.Value) select.Add((int)check.Tag);
 			}
 			_app.states.profiles.current.shop_selected[_index] = select;
 			_app.states.profiles.save(true);
 
-			_cheked_shop = 0;
+			_checked_items = 0;
 			foreach (c_shop_company_items child in _items.Children) {
 				if (select.Contains((int)child.Tag)) {
 					child.Visibility = Visibility.Visible;
 
 					foreach (var elem in child._stack.Children) {
-						if ((elem as c_shop_item)._check.IsChecked.Value) _cheked_shop++;
+						if ((elem as c_shop_item)._check.IsChecked.Value) _checked_items++;
 					}
 				} else child.Visibility = Visibility.Collapsed;
 
@@ -276,11 +276,11 @@ namespace brilarex.ui {
 				_shop = !_shop;
 				update_state();
 			}
-			_button_add.IsEnabled = !(_cheked_shop == 0);
+			_button_add.IsEnabled = !(_checked_items == 0);
 		}
 		private void _button_recomendation_check_Click(object sender, RoutedEventArgs e) {
-			foreach (CheckBox tag in _shop_control) {
-				tag.IsChecked = true;
+			foreach (CheckBox check in _shop_control) {
+				check.IsChecked = true;
 			}
 		}
 		#endregion
@@ -301,19 +301,19 @@ namespace brilarex.ui {
 		private void _button_about_Click(object sender, RoutedEventArgs e) {
 			Dictionary<int, mode_controller.mode_shop_company>[] organs = _app.mode.get_shop_organ_companyes(_value);
 			Control raw_item = (System.Windows.Controls.Control)sender;
-			int fac = (int)raw_item.Tag;
+			int company_id = (int)raw_item.Tag;
 
-			mode_controller.mode_shop_company fac_item = organs[_index][fac];
+			mode_controller.mode_shop_company company = organs[_index][company_id];
 
 			_info_company.Visibility = Visibility.Visible;
 			_about_company._button_close.Click -= _button_about_close_Click;
 			_about_company._button_close.Click += _button_about_close_Click;
 
-			_about_company.image = fac_item.get_logo();
+			_about_company.image = company.get_logo();
 			
-			_about_company.header = fac_item.get_name();
-			_about_company.www = fac_item.get_web();
-			_about_company.text = fac_item.get_desc();
+			_about_company.header = company.get_name();
+			_about_company.www = company.get_web();
+			_about_company.text = company.get_desc();
 
 		}
 		private void _button_about_close_Click(object sender, RoutedEventArgs e) {

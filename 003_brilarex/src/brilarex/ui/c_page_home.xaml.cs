@@ -50,7 +50,7 @@ namespace brilarex.ui
 
         protected c_archive_item _item = null;
         protected c_shape_info _info = null;
-        protected c_shop_cpec _shop_spec = null;
+        protected c_shop_spec _shop_spec = null;
 
         public c_page_home()
         {
@@ -231,14 +231,14 @@ namespace brilarex.ui
             detail.organ = _culture.localize_uid("text_functional_state") + ": " + view.result.human.value + "   " +
                            _culture.localize_uid("text_resurse_and_risk") + ": " + view.result.energy.value;
             detail._text.Text = c_fennevan_message_controller.getMessageByFennevan(_info, name, value1, value2, _culture);
-            if (_app.mode != null) detail.recomendation_label = _app.mode.get_shop_header(detail._index, value1);
+            if (_app.mode != null) detail.shop_header = _app.mode.get_shop_header(detail._index, value1);
             detail.localization(_culture);
             open(detail);
         }
 
         private void on_button_shop_spec_click(object sender, RoutedEventArgs e)
         {
-            _shop_spec = new c_shop_cpec();
+            _shop_spec = new c_shop_spec();
             _shop_spec._home = this;
             _shop_spec._profile = _app.states.profiles.current;
             _shop_spec._delegate_close = on_shop_spec_close;
@@ -264,7 +264,7 @@ namespace brilarex.ui
             open(_shop_spec);
         }
 
-        protected void on_shop_spec_close(c_shop_cpec res)
+        protected void on_shop_spec_close(c_shop_spec res)
         {
             c_page_send_mail.c_message[] msg = { new c_page_send_mail.c_message(res._mail.address, "Brilarex", String.Join("\n", res._items)) };
             _app.main_window.page_change(c_main_window.cv_page_name_send_mail, new c_page_send_mail.c_params(_app.main_window, this, msg));

@@ -181,9 +181,7 @@ namespace brilarex.ui
         {
             if (_params != null)
             {
-                c_profile       cur             = _current;
-
-                if (cur != null)
+                if (_current != null)
                 {
                     bool        invalid         = false;
 

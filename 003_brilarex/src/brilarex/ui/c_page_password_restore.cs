@@ -87,21 +87,21 @@ namespace brilarex.ui
             if (mail != null && mail.Length > 0 && profile != null)
             {
                 string message_uri = _app.culture.localize_uid("email_password_restore");
-                string message_ru = string.Empty;
+                string message = string.Empty;
                 try
                 {
                     using (Stream stream = System.Windows.Application.GetResourceStream(new Uri(message_uri, UriKind.Relative)).Stream)
                     using (StreamReader file = new StreamReader(stream))
                     {
-                        message_ru = file.ReadToEnd();
+                        message = file.ReadToEnd();
                     }
-                    message_ru = message_ru.Replace("&login;", profile.name);
-                    message_ru = message_ru.Replace("&password;", profile.pass);
+                    message = message.Replace("&login;", profile.name);
+                    message = message.Replace("&password;", profile.pass);
                 }
                 catch { }
 
                 c_page_send_mail.c_message[] msg = new c_page_send_mail.c_message[1];
-                msg[0] = new c_page_send_mail.c_message(mail, "Brilarex", message_ru);
+                msg[0] = new c_page_send_mail.c_message(mail, "Brilarex", message);
 
                 c_page_send_mail.c_params param = new c_page_send_mail.c_params(_app.main_window, _app.main_window.get_page_by_name(c_main_window.cv_page_name_profile_change), msg);
                 _app.main_window.page_change(c_main_window.cv_page_name_send_mail, param);

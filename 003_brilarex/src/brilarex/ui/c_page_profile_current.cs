@@ -100,7 +100,6 @@ namespace brilarex.ui
 
         private void on_button_profile_delete_click(object sender, RoutedEventArgs e)
         {
-            i_culture culture = _app.culture;
             c_page_message.modal_yesno(_app, this, null, _app.culture.localize_uid("message_confirmation_profile_delete"), this);
         }
 

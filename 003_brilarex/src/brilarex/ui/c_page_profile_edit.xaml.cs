@@ -189,7 +189,7 @@ namespace brilarex.ui
 			{
 				// Edit profile
 				e_human_sex sex = e_human_sex.man;
-				if (_sex.SelectedItem != (object)_man)
+				if (_sex.SelectedItem != _man)
 					sex = e_human_sex.woman;
 
 				string old = _profile.name;

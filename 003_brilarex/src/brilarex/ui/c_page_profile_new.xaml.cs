@@ -173,7 +173,7 @@ namespace brilarex.ui
 			{
 				// Create profile
 				e_human_sex sex = e_human_sex.man;
-				if (_sex.SelectedItem != (object)_man)
+				if (_sex.SelectedItem != _man)
 					sex = e_human_sex.woman;
 
 				if (_profiles.add(login, distr, string.Empty/*password*/, new c_email()/*clear email*/, bd, sex,

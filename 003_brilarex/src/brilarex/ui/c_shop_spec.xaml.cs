@@ -20,7 +20,7 @@ using renralio.service;
 
 namespace brilarex.ui
 {
-    public partial class c_shop_cpec : UserControl, i_localization
+    public partial class c_shop_spec : UserControl, i_localization
     {
         #region Ссылки
         public c_page_home _home = null;
@@ -32,7 +32,7 @@ namespace brilarex.ui
         private List<CheckBox> _shop_control = new List<CheckBox>();
 
 
-        public c_shop_cpec()
+        public c_shop_spec()
         {
             this.InitializeComponent();
 
@@ -56,8 +56,8 @@ namespace brilarex.ui
         public c_profile _profile = null;
         public c_email _mail = null;
 
-        public c_shop_cpec_result _shop_spec_result = null;
-        public c_shop_cpec_send _shop_spec_send = null;
+        public c_shop_spec_result _shop_spec_result = null;
+        public c_shop_spec_send _shop_spec_send = null;
 
         /// <summary>
         /// Ссылка на культуру
@@ -69,7 +69,7 @@ namespace brilarex.ui
         /// </summary>
         protected readonly c_app _app = (c_app)Application.Current;
 
-        public delegate void delegate_close(c_shop_cpec res);
+        public delegate void delegate_close(c_shop_spec res);
         public delegate_close _delegate_close = null;
 
         #endregion
@@ -120,9 +120,9 @@ namespace brilarex.ui
 
             if (res != null)
             {
-                if (res is c_shop_cpec_result)
+                if (res is c_shop_spec_result)
                 {
-                    c_shop_cpec_result cres = res as c_shop_cpec_result;
+                    c_shop_spec_result cres = res as c_shop_spec_result;
                     if (cres.clear)
                     {
 
@@ -136,7 +136,7 @@ namespace brilarex.ui
                     }
                     if (cres.send)
                     {
-                        c_shop_cpec_send res2 = new c_shop_cpec_send();
+                        c_shop_spec_send res2 = new c_shop_spec_send();
                         res2.localization(_culture);
                         int i = 0;
                         string[] mails = new string[_profile.send_to.Length];
@@ -151,11 +151,11 @@ namespace brilarex.ui
                     }
                 }
 
-                if (res is c_shop_cpec_send)
+                if (res is c_shop_spec_send)
                 {
                     _shop_spec_send = null;
 
-                    c_shop_cpec_send cres = res as c_shop_cpec_send;
+                    c_shop_spec_send cres = res as c_shop_spec_send;
                     if (cres.mail != null)
                     {
                         _mail = new c_email(cres.mail);
@@ -175,7 +175,7 @@ namespace brilarex.ui
             Panel panel = this.Parent as Panel;
 
 
-            c_shop_cpec_result res = new c_shop_cpec_result();
+            c_shop_spec_result res = new c_shop_spec_result();
 
 
             StringBuilder text = new StringBuilder();
@@ -239,7 +239,7 @@ namespace brilarex.ui
         }
         public void add_item(int index, BitmapImage image, string name, string text, string val1, string val2, System.Windows.Media.Color col1, System.Windows.Media.Color col2, bool enr, string[][] items)
         {
-            c_shop_cpec_item res = new c_shop_cpec_item();
+            c_shop_spec_item res = new c_shop_spec_item();
             res.set_header_values(index, image, name, text, val1, val2, col1, col2, enr);
             add_items(index, res.items, items);
             _panel_organ.Children.Add(res);
@@ -275,30 +275,30 @@ namespace brilarex.ui
                 panel.ColumnDefinitions.Add(new ColumnDefinition());
 
             Style style = (Style)this.FindResource("style_checkbox_small");
-            string[] mass = new string[items.Length];
+            string[] names = new string[items.Length];
             int j = 0;
             foreach (string[] item in items)
-                mass[j++] = item[0];
+                names[j++] = item[0];
 
-            mass = mass.OrderBy(item => item, new CompareStrings()).ToArray();
+            names = names.OrderBy(item => item, new CompareStrings()).ToArray();
 
             int q = 0;
-            for (int i = 0; (i < rows) && (q < mass.Length); i++)
+            for (int i = 0; (i < rows) && (q < names.Length); i++)
             {
 
                 panel.RowDefinitions.Add(new RowDefinition());
 
-                for (int k = 0; (q < mass.Length) && (k < cols); k++, q++)
+                for (int k = 0; (q < names.Length) && (k < cols); k++, q++)
                 {
                     CheckBox cb = new CheckBox();
                     cb.Style = style;
-                    cb.Content = mass[q];
+                    cb.Content = names[q];
                     cb.HorizontalAlignment =
                         System.Windows.HorizontalAlignment.Stretch;
                     cb.FontSize = 18;
 
-                    if(_global_shop.ContainsKey(mass[q]))
-                        cb.IsChecked = _global_shop[mass[q]].Contains(index)?true:false;
+                    if(_global_shop.ContainsKey(names[q]))
+                        cb.IsChecked = _global_shop[names[q]].Contains(index)?true:false;
 
                     if (cb.IsChecked.Value) _shop_control_check++;
                     cb.Checked += new RoutedEventHandler(on_item_check);

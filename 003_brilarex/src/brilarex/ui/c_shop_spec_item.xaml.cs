@@ -5,9 +5,9 @@ using System.Windows.Media.Imaging;
 
 namespace brilarex.ui
 {
-    public partial class c_shop_cpec_item : UserControl
+    public partial class c_shop_spec_item : UserControl
     {
-        public c_shop_cpec_item()
+        public c_shop_spec_item()
         {
             InitializeComponent();
         }

@@ -11,12 +11,12 @@ using System.Windows.Controls;
 
 namespace brilarex.ui
 {
-    public partial class c_shop_cpec_result : UserControl, i_localization
+    public partial class c_shop_spec_result : UserControl, i_localization
     {
 
         #region Конструктор
 
-        public c_shop_cpec_result()
+        public c_shop_spec_result()
         {
             this.InitializeComponent();
         }
@@ -28,7 +28,7 @@ namespace brilarex.ui
         public bool send = false;
 
 
-        public delegate void delegate_close(c_shop_cpec_result res);
+        public delegate void delegate_close(c_shop_spec_result res);
         public delegate_close _delegate_close = null;
 
         #endregion

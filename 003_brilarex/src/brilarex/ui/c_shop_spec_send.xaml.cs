@@ -13,7 +13,7 @@ using System.Windows.Controls;
 
 namespace brilarex.ui
 {
-    public partial class c_shop_cpec_send : UserControl, i_localization
+    public partial class c_shop_spec_send : UserControl, i_localization
     {
         #region Конструктор
 
@@ -38,7 +38,7 @@ namespace brilarex.ui
         /// </summary>
         protected readonly c_app _app = c_app.application;
 
-        public delegate void delegate_close(c_shop_cpec_send res);
+        public delegate void delegate_close(c_shop_spec_send res);
 
         public delegate_close _delegate_close = null;
 
@@ -46,7 +46,7 @@ namespace brilarex.ui
 
         #region Функции
 
-        public c_shop_cpec_send()
+        public c_shop_spec_send()
         {
             InitializeComponent();
         }

@@ -7,13 +7,13 @@ namespace brilarex.ui
 	{
 		public readonly string suffix = null;
 		public readonly int fft = 0;
-		public readonly int flag = 0;
+		public readonly int delta = 0;
 
-		public c_testmode(string s, int f1, int f2)
+		public c_testmode(string suffix, int fft, int delta)
 		{
-			suffix = s;
-			fft = f1;
-			flag = f2;
+			this.suffix = suffix;
+			this.fft = fft;
+			this.delta = delta;
 		}
 	}
 
@@ -32,17 +32,17 @@ namespace brilarex.ui
 		private void Button_Click(object sender, RoutedEventArgs e)
 		{
 			int fft = 0;
-			int flag = 0;
+			int delta = 0;
 
 			if (_fft1.IsChecked.Value) fft = 1;
 			if (_fft2.IsChecked.Value) fft = 2;
 
-			if (_flag1.IsChecked.Value) flag = 1;
-			if (_flag2.IsChecked.Value) flag = 2;
+			if (_flag1.IsChecked.Value) delta = 1;
+			if (_flag2.IsChecked.Value) delta = 2;
 
 			if (_suffix.Text.Length > 0)
 			{
-				param = new c_testmode(_suffix.Text, fft, flag);
+				param = new c_testmode(_suffix.Text, fft, delta);
 				this.Close();
 				return;
 			}

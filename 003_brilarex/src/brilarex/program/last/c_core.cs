@@ -952,7 +952,7 @@ namespace brilarex.program.last
 
         public c_weight[] GetDeltsBySpectr(i_mode typeCalc, c_type_delta type, c_testmode prop)
         {
-            if (prop == null || prop.flag == 1)
+            if (prop == null || prop.delta == 1)
                 return spectr.CalculateDelts(typeCalc, type);
             else
                 return spectr.CalculateDeltsNew(typeCalc, type);
