@@ -25,7 +25,7 @@ namespace brilarex.Tests
 
         static string program_source([CallerFilePath] string file = "")
         {
-            return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "../../003_brilarex/src/brilarex"));
+            return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "../../src/brilarex"));
         }
 
         static IEnumerable<string> source_texts()
