@@ -66,7 +66,7 @@ namespace brilarex.ui
             public c_params(i_page_controller ctrl, i_page ret, object id, string header, object image, string message, object[] buttons, object def_button)
             {
                 _controller = ctrl;
-                _previous    = ret;
+                _previous   = ret;
                 _return     = ret;
                 _redirect   = true;
                 _id         = id;
@@ -95,7 +95,7 @@ namespace brilarex.ui
             public c_return_params(i_page cur, c_params param, object result)
             {
                 _controller     = param.controller;
-                _previous        = cur;
+                _previous       = cur;
                 _return         = null;
                 _redirect       = false;
                 _prev_params    = param;

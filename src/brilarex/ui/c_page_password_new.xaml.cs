@@ -36,7 +36,7 @@ namespace brilarex.ui
                 _pass       = pass;
                 _mail       = mail;
                 _controller = ctrl;
-                _previous    = ret;
+                _previous   = ret;
                 _return     = ret;
                 _redirect   = true;
             }
@@ -95,7 +95,7 @@ namespace brilarex.ui
             public c_return_params(i_page_controller ctrl, i_page cur)
             {
                 _controller     = ctrl;
-                _previous        = cur;
+                _previous       = cur;
                 _return         = null;
                 _redirect       = false;
             }

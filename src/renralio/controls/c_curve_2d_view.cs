@@ -170,7 +170,7 @@ namespace renralio.controls
 
             while (_enumerator.MoveNext())
             {
-                _identifier    = _enumerator.Current;
+                _identifier     = _enumerator.Current;
                 _curves.TryGetValue(_identifier, out _curve);
 
                 if (_curve != null)

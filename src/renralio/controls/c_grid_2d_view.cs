@@ -239,13 +239,13 @@ namespace renralio.controls
 
         protected void draw_horz(DrawingContext dc, s_range_2d range)
         {
-            c_ruler ruler  = _rulers[(int)e_orient.horz];
-            c_ruler cross_ruler  = _rulers[(int)e_orient.vert];
+            c_ruler ruler = _rulers[(int)e_orient.horz];
+            c_ruler cross_ruler = _rulers[(int)e_orient.vert];
             s_range_1d  wnd = new s_range_1d();
             s_range_1d  min = new s_range_1d();
             s_range_1d  max = new s_range_1d();
             double  shift;
-            double  main_pos  = 0f;
+            double  main_pos    = 0f;
             double  number_width= ruler._number_pen.Thickness;
             wnd._min            = range._min._x;
             wnd._max            = range._max._x;
@@ -264,7 +264,7 @@ namespace renralio.controls
             {
                 min._min        = range._min._y;
                 min._max        = range._min._y + ruler._size;
-                main_pos      = min._max;
+                main_pos        = min._max;
                 dc.DrawLine(ruler._main_pen, new Point(wnd._min, main_pos), new Point(wnd._max, main_pos));
             }
             else
@@ -273,7 +273,7 @@ namespace renralio.controls
             {
                 max._min        = range._max._y - ruler._size;
                 max._max        = range._max._y;
-                main_pos      = max._min;
+                main_pos        = max._min;
                 dc.DrawLine(ruler._main_pen, new Point(wnd._min, main_pos), new Point(wnd._max, main_pos));
             }
             else
@@ -302,18 +302,18 @@ namespace renralio.controls
                 Typeface            typeface = new Typeface(SystemFonts.MenuFontFamily, SystemFonts.MenuFontStyle, SystemFonts.MenuFontWeight, FontStretches.Normal);
                 double              start_gr,   start_num;
                 start_gr            = wnd._min;
-                start_num                = _range._min._x;
+                start_num           = _range._min._x;
                 if (cf_to_st > 0)
                 {
-                    shift             = cf_size - cf_to_st;
+                    shift           = cf_size - cf_to_st;
                     start_gr        += shift;
-                    start_num            += shift / coef;
+                    start_num       += shift / coef;
                 }
                 else if (cf_to_st < 0)
                 {
-                    shift             = -cf_to_st;
+                    shift           = -cf_to_st;
                     start_gr        += shift;
-                    start_num            += shift / coef;
+                    start_num       += shift / coef;
                 }
                 double  end         = start_gr;
                 double  pos_start   = start_gr;
@@ -342,7 +342,7 @@ namespace renralio.controls
                         dc.DrawText(text, new Point(-number_end, start_gr));
                         dc.Pop();
                         start_gr    += cf_size;
-                        start_num        += size;
+                        start_num   += size;
                     }
                 }
                 if ((ruler._align & e_ruler_align.max) != 0)
@@ -365,13 +365,13 @@ namespace renralio.controls
 
         protected void draw_vert(DrawingContext dc, s_range_2d range)
         {
-            c_ruler     ruler          = _rulers[(int)e_orient.vert];
-            c_ruler     cross_ruler          = _rulers[(int)e_orient.horz];
+            c_ruler     ruler       = _rulers[(int)e_orient.vert];
+            c_ruler     cross_ruler = _rulers[(int)e_orient.horz];
             s_range_1d  wnd = new s_range_1d();
             s_range_1d  min = new s_range_1d();
             s_range_1d  max = new s_range_1d();
             double      shift;
-            double      main_pos  = 0;
+            double      main_pos    = 0;
             double      number_width= ruler._number_pen.Thickness;
             wnd._min                = range._min._y;
             wnd._max                = range._max._y;
@@ -390,7 +390,7 @@ namespace renralio.controls
             {
                 min._min            = range._min._x;
                 min._max            = range._min._x + ruler._size;
-                main_pos          = min._max;
+                main_pos            = min._max;
                 dc.DrawLine(ruler._main_pen, new Point(main_pos, wnd._min), new Point(main_pos, wnd._max));
             }
             else
@@ -399,7 +399,7 @@ namespace renralio.controls
             {
                 max._min            = range._max._x - ruler._size;
                 max._max            = range._max._x;
-                main_pos          = max._min;
+                main_pos            = max._min;
                 dc.DrawLine(ruler._main_pen, new Point(main_pos, wnd._min), new Point(main_pos, wnd._max));
             }
             else
@@ -424,19 +424,19 @@ namespace renralio.controls
                 string  format          = "F0";
                 if (order < 0)
                     format              = string.Format("F{0}", -order);
-                Typeface    typeface         = new Typeface(SystemFonts.MenuFontFamily, SystemFonts.MenuFontStyle, SystemFonts.MenuFontWeight, FontStretches.Normal);
+                Typeface    typeface    = new Typeface(SystemFonts.MenuFontFamily, SystemFonts.MenuFontStyle, SystemFonts.MenuFontWeight, FontStretches.Normal);
                 double      start_gr    , start_num;
                 start_gr                = wnd._max;
                 start_num               = _range._min._y;
                 if (cf_to_st > 0)
                 {
-                    shift                = -cf_size + cf_to_st;
+                    shift               = -cf_size + cf_to_st;
                     start_gr            += shift;
                     start_num           -= shift / coef;
                 }
                 else if (cf_to_st < 0)
                 {
-                    shift                = cf_to_st;
+                    shift               = cf_to_st;
                     start_gr            += shift;
                     start_num           -= shift / coef;
                 }
@@ -446,7 +446,7 @@ namespace renralio.controls
                 Point       source_left = new Point();
                 Point       source_right = new Point();
                 source_left.X           = min._max;
-                source_right.X         = max._min;
+                source_right.X          = max._min;
                 while (pos_start >= wnd._min)
                 {
                     source_left.Y       = source_right.Y = pos_start;
