@@ -340,7 +340,6 @@ namespace renralio.ui
 		    event_page_preactivate(this, args);
 
 		if (args.is_cancel) {
-		    _navigating = false;
 		    return false;
 		}
 
@@ -376,12 +375,9 @@ namespace renralio.ui
 		if (event_page_activate != null)
 		    event_page_activate(this, new c_page_activate_args(_current, param));
 
-		_navigating = false;
-
 		return true;
 	    }
 
-	    _navigating = false;
 	    return result == null;
 	    } finally {
 		_navigating = false;
