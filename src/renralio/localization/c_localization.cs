@@ -198,8 +198,8 @@ namespace renralio.localization
 								}
 							}
 						}
-						if (_unknown_name != null && _unknown_name.Length > 0 && _cultures.ContainsKey(_unknown_name))
-							_unknown = _cultures[_unknown_name];
+						if (_unknown_name != null && _unknown_name.Length > 0 && _cultures.TryGetValue(_unknown_name, out c_culture found))
+							_unknown = found;
 
 						break;
 					}
